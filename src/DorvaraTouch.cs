@@ -1,0 +1,60 @@
+using UnityEngine;
+
+
+/// <summary>
+/// One touch converted to world space, with a one-time swipe check.
+/// </summary>
+public class DorvaraTouch {
+	public Touch touch;
+	public Camera camSpace;
+	public Vector3 pos;
+	public Vector3 screenPos;
+	public Vector3 startPos;
+	public bool active;
+	public TouchGesture gesture;
+	public float startTime;
+
+	//将此点标记为已检查滑动。
+	bool swipeTested = false;
+
+	public float swipeDistanceThreshold = 0.2f;
+
+	public DorvaraTouch(Touch _touch,Camera _camSpace){
+		touch = _touch;
+		camSpace = _camSpace;
+		active = true;
+		updatePos ();
+		startPos = pos;
+		startTime = Time.time;
+	}
+
+	/// <summary>
+	/// For pointer input without a real Touch; startPos is set directly from the screen position.
+	/// </summary>
+	public DorvaraTouch(Vector2 pos,Camera _camSpace){
+		touch = new Touch ();
+		touch.position = pos;
+		camSpace = _camSpace;
+		active = true;
+		updatePos ();
+		startPos = camSpace.ScreenToWorldPoint (pos);
+		startTime = Time.time;
+	}
+		
+	public void updatePos(){
+		pos = camSpace.ScreenToWorldPoint (touch.position);
+		screenPos = touch.position;
+
+		//如果没有开始，我们在这里
+		if (startPos == Vector3.zero) {return;}
+
+		//执行滑动检查
+		if (!swipeTested && Time.time > startTime + 0.1f){
+			swipeTested = true; //0.1秒后标记为已检查，以防检查缓慢
+			// Distance is in world units, so the threshold depends on camera zoom.
+			if (Vector2.Distance (startPos, pos) >= swipeDistanceThreshold) {
+				this.gesture = TouchGesture.Swipe;
+			}
+		}
+	}
+}

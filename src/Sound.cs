@@ -1,0 +1,10 @@
+using UnityEngine.Audio;
+using UnityEngine;
+
+[System.Serializable]
+public class Sound {
+
+    public string name;
+
+    public AudioClip[] clips;
+}
