@@ -18,9 +18,9 @@ public class BackgroundChunk : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        JumperController playerController = JumperController.instance;
+        JumperControllerV2 playerController = JumperControllerV2.instance;
         JumperControllerV2 playerControllerV2 = JumperControllerV2.instance;
-        // Expects one of the two jumper controllers to exist; if neither does, this throws.
+        // Expects the jumper controller to exist; if it does not, this throws.
         Camera c = playerController != null ? playerController.gameCamera : playerControllerV2.gameCamera;
 
         float cameraSize = c.orthographicSize;

@@ -260,9 +260,9 @@ public class PopupController : MonoBehaviour {
                 return;
         }
 
-        if (JumperController.instance != null)
+        if (JumperControllerV2.instance != null)
         {
-            JumperController.instance.goBack = true;
+            JumperControllerV2.instance.goBack = true;
         }
 
         Destroy(gameObject);
@@ -319,9 +319,9 @@ public class PopupController : MonoBehaviour {
                 break;
         }
 
-        if(JumperController.instance != null)
+        if(JumperControllerV2.instance != null)
         {
-            JumperController.instance.goBack = true;
+            JumperControllerV2.instance.goBack = true;
         }
 
         // Shop, Games and PrivacyPolicy objects are reused and only closed or hidden; every other

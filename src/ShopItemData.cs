@@ -182,7 +182,7 @@ public class ShopItemData {
 
         World.instance.SpawnObject(spawnData);
 
-        if (spawnData.spawnType == SpawnType.Animals) {
+        if (spawnData.spawnType == SpawnType.Animal) {
             // Animal purchases store 0 under the animal type name.
             CalneNor.SavedData.SetInt(spawnData.animalType.ToString(), 0);
         }

@@ -1030,7 +1030,7 @@ public class World : MonoBehaviour
     }
     #region DEBUG
 
-    public CalneNor.GamesManager gamesManager;
+    public GamesManager gamesManager;
     public PanelAdController panelAd;
     public Trophies trophies;
     public PopupController privacyPolicy;
