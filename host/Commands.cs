@@ -1,0 +1,214 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// The typed input: each command is what a player's taps would make, then the game runs on to one
+/// second of game time (60 frames) in all. Tests call Execute too.
+/// </summary>
+public static partial class Commands
+{
+    public static bool Quitting;
+    const int FramesPerCommand = 60;
+    const string Help = @"scene N            load scene N (0 Loader, 1 Room, 2 Jumper, 3 Drawing, 4 Basketball, 5 Postcard, 6 Hill runner)
+run SECONDS        let the game run
+tap X Y | tap NAME touch a screen point, or the named object's screen point
+drag X1 Y1 X2 Y2   drag between screen points (or: drag NAME X Y, drag NAME1 NAME2)
+click NAME         press a button (its onClick)
+toggle NAME on|off set a toggle
+collide A B        A hits B (OnCollisionEnter / OnCollisionEnter2D on A)
+trigger A B [exit] A enters (or leaves) B's trigger (OnTriggerEnter / OnTriggerExit on A)
+state              what the game holds now
+quit               leave the game (OnApplicationQuit)";
+
+    public static string Execute(string line)
+    {
+        string[] a = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        if (a.Length == 0)
+        {
+            return "";
+        }
+        try
+        {
+            int frames = 0;
+            string answer = "ok";
+            switch (a[0])
+            {
+                case "help":
+                    return Help;
+                case "state":
+                    return State();
+                case "quit":
+                    Engine.Quit();
+                    Quitting = true;
+                    return "bye";
+                case "scene":
+                    SceneManager.LoadScene(int.Parse(a[1]));
+                    break;
+                case "run":
+                    int n = (int)Math.Round(F(a[1]) * 60);
+                    for (int i = 0; i < n; i++)
+                    {
+                        Engine.Step();
+                    }
+                    return "ran " + a[1] + " s";
+                case "tap":
+                    frames = Tap(Point(a, 1));
+                    break;
+                case "drag":
+                    Vector3 from = Point(a, 1);
+                    frames = Drag(from, Point(a, a.Length == 5 || (a.Length == 4 && Find(a[1]) == null) ? 3 : 2));
+                    break;
+                case "click":
+                    Button b = Find(a[1]).GetComponent<Button>();
+                    if (!b.gameObject.activeInHierarchy || !b.interactable)
+                    {
+                        return a[1] + " is not clickable now";
+                    }
+                    b.onClick.Invoke();
+                    break;
+                case "toggle":
+                    Find(a[1]).GetComponent<Toggle>().isOn = a[2] == "on";
+                    break;
+                case "collide":
+                case "trigger":
+                    answer = Contact(a);
+                    break;
+                default:
+                    string extra = Extra(a);
+                    if (extra == null)
+                    {
+                        return "unknown command: " + a[0] + " (try help)";
+                    }
+                    answer = extra;
+                    break;
+            }
+            for (int i = frames; i < FramesPerCommand; i++)
+            {
+                Engine.Step();
+            }
+            return answer;
+        }
+        catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is NullReferenceException)
+        {
+            return "cannot do `" + line.Trim() + "`: " + (e is NullReferenceException ? "no such object here" : "bad arguments (try help)");
+        }
+    }
+
+    static float F(string s) => float.Parse(s, CultureInfo.InvariantCulture);
+
+    /// <summary>A live object by name; the one active in the hierarchy first.</summary>
+    public static GameObject Find(string name) => Engine.Find(name);
+
+    /// <summary>Screen point of a world position through the main camera (the inverse of ScreenToWorldPoint).</summary>
+    public static Vector3 ScreenPoint(Vector3 world)
+    {
+        Camera c = Camera.main;
+        float h = c.orthographicSize * 2, w = h * c.aspect;
+        Vector3 d = world - c.transform.position;
+        return new Vector3((d.x / w + 0.5f) * Screen.width, (d.y / h + 0.5f) * Screen.height, 0);
+    }
+
+    static Vector3 Point(string[] a, int i)
+    {
+        GameObject go = float.TryParse(a[i], NumberStyles.Float, CultureInfo.InvariantCulture, out _) ? null : Find(a[i]);
+        if (go == null)
+        {
+            return new Vector3(F(a[i]), F(a[i + 1]), 0);
+        }
+        return ScreenPoint(go.transform.position);
+    }
+
+    /// <summary>Press and release at p: two frames.</summary>
+    public static int Tap(Vector3 p)
+    {
+        Press(p, TouchPhase.Began, true);
+        Press(p, TouchPhase.Ended, false);
+        Input.SetTouches();
+        return 2;
+    }
+
+    /// <summary>Press at from, move to to over half a second, release there.</summary>
+    public static int Drag(Vector3 from, Vector3 to)
+    {
+        const int steps = 30;
+        Press(from, TouchPhase.Began, true);
+        for (int i = 1; i <= steps; i++)
+        {
+            Press(Vector3.Lerp(from, to, i / (float)steps), TouchPhase.Moved, true);
+        }
+        Press(to, TouchPhase.Ended, false);
+        Input.SetTouches();
+        return steps + 2;
+    }
+
+    static void Press(Vector3 p, TouchPhase phase, bool held)
+    {
+        Touch t = new Touch();
+        t.position = p;
+        t.phase = phase;
+        Input.SetMouse(p, held);
+        Input.SetTouches(t);
+        Engine.Step();
+    }
+
+    static string Contact(string[] a)
+    {
+        GameObject target = Find(a[1]), other = Find(a[2]);
+        if (target == null || other == null)
+        {
+            return "no such object here";
+        }
+        bool exit = a.Length > 3 && a[3] == "exit";
+        if (a[0] == "trigger")
+        {
+            Engine.Send(target, exit ? "OnTriggerExit" : "OnTriggerEnter", other.GetComponent<Collider>());
+        }
+        else if (target.GetComponent<Collider2D>() != null)
+        {
+            Engine.Send(target, "OnCollisionEnter2D", new Collision2D { collider = other.GetComponent<Collider2D>() });
+        }
+        else
+        {
+            Engine.Send(target, "OnCollisionEnter", new Collision { gameObject = other });
+        }
+        return "ok";
+    }
+
+    /// <summary>Scene-specific commands; null when none knows the word.</summary>
+    static string Extra(string[] a)
+    {
+        string answer = null;
+        ExtraCommand(a, ref answer);
+        return answer;
+    }
+    static partial void ExtraCommand(string[] a, ref string answer);
+
+    /// <summary>What the game holds now: the scene, then what each scene's part adds.</summary>
+    public static string State()
+    {
+        StringBuilder s = new StringBuilder();
+        s.AppendLine("scene " + Engine.Scene);
+        RoomState(s);
+        JumperState(s);
+        ColoringState(s);
+        BasketballState(s);
+        PostcardState(s);
+        HillState(s);
+        var sounds = AudioSource.played.Skip(Math.Max(0, AudioSource.played.Count - 5));
+        s.AppendLine("last sounds: " + string.Join(", ", sounds));
+        var events = CalneNor.GoogleAnalytics.events.Skip(Math.Max(0, CalneNor.GoogleAnalytics.events.Count - 5));
+        s.Append("analytics: " + string.Join(" | ", events));
+        return s.ToString();
+    }
+    static partial void RoomState(StringBuilder s);
+    static partial void JumperState(StringBuilder s);
+    static partial void ColoringState(StringBuilder s);
+    static partial void BasketballState(StringBuilder s);
+    static partial void PostcardState(StringBuilder s);
+    static partial void HillState(StringBuilder s);
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>Unity's build settings: one builder per scene index.</summary>
+public static class SceneTable
+{
+    public static void Register()
+    {
+    }
+}
