@@ -5,5 +5,7 @@ public static class SceneTable
 {
     public static void Register()
     {
+        Engine.RegisterScene(0, LoaderScene.Build);
+        Engine.RegisterScene(1, RoomScene.Build);
     }
 }
