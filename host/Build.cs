@@ -147,6 +147,17 @@ public static class Build
         return s;
     }
 
+    /// <summary>The music player (top-level: it keeps itself across scene loads).</summary>
+    public static MusicController Music()
+    {
+        MusicController m = Add<MusicController>("MusicController");
+        m.sourceMusic = m.gameObject.AddComponent<AudioSource>();
+        m.tracks = new[] { Clip("RoomMusic", 150) };
+        m.jumper = Clip("JumperMusic", 120);
+        m.basketball = Clip("BasketballMusic", 120);
+        return m;
+    }
+
     /// <summary>The coins bar with its text and add-coins button (the room wires that button).</summary>
     public static CoinsBar CoinsBar(Transform canvas)
     {

@@ -3,5 +3,6 @@ public static class LoaderScene
 {
     public static void Build()
     {
+        global::Build.Music();
     }
 }
