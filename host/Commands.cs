@@ -20,6 +20,7 @@ tap X Y | tap NAME touch a screen point, or the named object's screen point
 drag X1 Y1 X2 Y2   drag between screen points (or: drag NAME X Y, drag NAME1 NAME2)
 click NAME         press a button (its onClick)
 toggle NAME on|off set a toggle
+move NAME X Y      put the object there (stands in for the physics engine)
 collide A B        A hits B (OnCollisionEnter / OnCollisionEnter2D on A)
 trigger A B [exit] A enters (or leaves) B's trigger (OnTriggerEnter / OnTriggerExit on A)
 state              what the game holds now
