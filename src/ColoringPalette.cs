@@ -11,6 +11,8 @@ public class ColoringPalette : MonoBehaviour
 
     void Start()
     {
+        // Copies share the prefab's name; the index tells them apart.
+        name = "Color" + index;
         GetComponent<Image>().color = color;
         if (index == 0)
         {
