@@ -3,6 +3,7 @@ using System.Globalization;
 using System.Linq;
 using System.Text;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 
@@ -23,7 +24,8 @@ toggle NAME on|off set a toggle
 collide A B        A hits B (OnCollisionEnter / OnCollisionEnter2D on A)
 trigger A B [exit] A enters (or leaves) B's trigger (OnTriggerEnter / OnTriggerExit on A)
 state              what the game holds now
-quit               leave the game (OnApplicationQuit)";
+quit               leave the game (OnApplicationQuit)
+NAME#N             in place of NAME: the N-th object of that name, from 0 (copies share a name)";
 
     public static string Execute(string line)
     {
@@ -61,7 +63,7 @@ quit               leave the game (OnApplicationQuit)";
                     break;
                 case "drag":
                     Vector3 from = Point(a, 1);
-                    frames = Drag(from, Point(a, a.Length == 5 || (a.Length == 4 && Find(a[1]) == null) ? 3 : 2));
+                    frames = Drag(from, Point(a, a.Length == 5 || (a.Length == 4 && Find(a[1]) == null) ? 3 : 2), Find(a[1]));
                     break;
                 case "click":
                     Button b = Find(a[1]).GetComponent<Button>();
@@ -101,8 +103,13 @@ quit               leave the game (OnApplicationQuit)";
 
     static float F(string s) => float.Parse(s, CultureInfo.InvariantCulture);
 
-    /// <summary>A live object by name; the one active in the hierarchy first.</summary>
-    public static GameObject Find(string name) => Engine.Find(name);
+    /// <summary>A live object by name; the one active in the hierarchy first. NAME#N: the N-th live
+    /// object of that name, from 0 (copies share a name).</summary>
+    public static GameObject Find(string name)
+    {
+        int k = name.LastIndexOf('#');
+        return k < 0 ? Engine.Find(name) : Engine.Objects().Where(g => g.name == name.Remove(k)).ElementAtOrDefault(int.Parse(name.Substring(k + 1)));
+    }
 
     /// <summary>Screen point of a world position through the main camera (the inverse of ScreenToWorldPoint).</summary>
     public static Vector3 ScreenPoint(Vector3 world)
@@ -132,18 +139,55 @@ quit               leave the game (OnApplicationQuit)";
         return 2;
     }
 
-    /// <summary>Press at from, move to to over half a second, release there.</summary>
-    public static int Drag(Vector3 from, Vector3 to)
+    /// <summary>Press at from, move to to over half a second, release there. Pressed on an object
+    /// with drag handlers, the drag also sends them the pointer events, as Unity's EventSystem does.</summary>
+    public static int Drag(Vector3 from, Vector3 to, GameObject on = null)
     {
         const int steps = 30;
+        // The EventSystem's drag target: the nearest object up from the one pressed with a drag handler.
+        while (on != null && on.GetComponent<IDragHandler>() == null)
+        {
+            on = on.transform.parent?.gameObject;
+        }
+        // pointerId 0: the first finger (each press is a touch too).
+        PointerEventData e = new PointerEventData(null) { pressPosition = from };
+        bool dragging = false;
         Press(from, TouchPhase.Began, true);
         for (int i = 1; i <= steps; i++)
         {
-            Press(Vector3.Lerp(from, to, i / (float)steps), TouchPhase.Moved, true);
+            e.position = Vector3.Lerp(from, to, i / (float)steps);
+            Press(e.position, TouchPhase.Moved, true);
+            if (on != null && !dragging && Vector2.Distance(e.position, from) >= DragThreshold)
+            {
+                dragging = true;
+                Pointer<IBeginDragHandler>(on, h => h.OnBeginDrag(e));
+            }
+            if (dragging)
+            {
+                Pointer<IDragHandler>(on, h => h.OnDrag(e));
+            }
         }
         Press(to, TouchPhase.Ended, false);
+        if (dragging)
+        {
+            Pointer<IEndDragHandler>(on, h => h.OnEndDrag(e));
+        }
         Input.SetTouches();
         return steps + 2;
+    }
+
+    // Pixels a press moves before its drag begins (the EventSystem's drag threshold).
+    const float DragThreshold = 30;
+
+    static void Pointer<T>(GameObject go, Action<T> send)
+    {
+        foreach (T h in go.GetComponents<T>())
+        {
+            if (go.activeInHierarchy && (h as Behaviour).enabled)
+            {
+                send(h);
+            }
+        }
     }
 
     static void Press(Vector3 p, TouchPhase phase, bool held)
