@@ -9,6 +9,7 @@ public static class SceneTable
         Engine.RegisterScene(1, RoomScene.Build);
         Engine.RegisterScene(3, ColoringScene.Build);
         Engine.RegisterScene(4, BasketballScene.Build);
+        Engine.RegisterScene(5, PostcardScene.Build);
         Engine.RegisterScene(6, HillScene.Build);
     }
 }
