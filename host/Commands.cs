@@ -193,6 +193,7 @@ quit               leave the game (OnApplicationQuit)";
     {
         StringBuilder s = new StringBuilder();
         s.AppendLine("scene " + Engine.Scene);
+        LoaderState(s);
         RoomState(s);
         JumperState(s);
         ColoringState(s);
@@ -205,6 +206,7 @@ quit               leave the game (OnApplicationQuit)";
         s.Append("analytics: " + string.Join(" | ", events));
         return s.ToString();
     }
+    static partial void LoaderState(StringBuilder s);
     static partial void RoomState(StringBuilder s);
     static partial void JumperState(StringBuilder s);
     static partial void ColoringState(StringBuilder s);

@@ -1,8 +1,35 @@
+using System.Text;
+using UnityEngine;
+using B = Build;
+
 /// <summary>Scene 0: the intro animation and the loading bar.</summary>
 public static class LoaderScene
 {
+    public static Loader loader;
+
     public static void Build()
     {
-        global::Build.Music();
+        B.Music();
+        loader = B.Add<Loader>("Loader");
+        Animator intro = loader.animator = B.Add<Animator>("Intro");
+        intro.clips.Add(B.AnimClip(loader.animName, 3));
+        intro.defaultState = loader.animName;
+        loader.progressBarHolder = B.Image("ProgressBarHolder", B.Canvas().transform).gameObject;
+        loader.progressBar = B.UI<ProgressBar>("ProgressBar", loader.progressBarHolder.transform);
+        loader.progressBar.fill = B.Image("Fill", loader.progressBar.transform).transform;
+    }
+}
+
+public static partial class Commands
+{
+    static partial void LoaderState(StringBuilder s)
+    {
+        Loader l = LoaderScene.loader;
+        if (l == null)
+        {
+            return;
+        }
+        s.AppendLine(l.animator.GetCurrentAnimatorStateInfo(0).IsName(l.animName) ? "intro " + l.animName + " playing"
+            : l.progressBarHolder.activeSelf ? "loading bar " + l.progressBar.Value.ToString("0.00") : "intro over");
     }
 }

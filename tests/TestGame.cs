@@ -83,4 +83,16 @@ public static class TestGame
     }
 
     public static string Do(string command) => Commands.Execute(command);
+
+    /// <summary>A first launch in scene 1, then Play until the room is entered.</summary>
+    public static World EnterRoom()
+    {
+        Start(1);
+        Do("click Play");
+        for (int i = 0; i < 600 && !World.inGame; i++)
+        {
+            Engine.Step();
+        }
+        return World.instance;
+    }
 }

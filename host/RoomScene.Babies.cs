@@ -1,0 +1,59 @@
+using System.Linq;
+using Spine.Unity;
+using UnityEngine;
+using B = Build;
+
+public static partial class RoomScene
+{
+    /// <summary>World.prefabAnimalBaby: an egg that hatches into a newborn, tapped through its Touchable.</summary>
+    static void BuildBabies()
+    {
+        GameObject go = B.Obj("Baby", prefabs);
+        AnimalBabyBehaviour b = go.AddComponent<AnimalBabyBehaviour>();
+        b.source = go.AddComponent<AudioSource>();
+        go.AddComponent<CircleCollider2D>().radius = 1;
+        go.AddComponent<Touchable>().type = TouchableTypes.Baby;
+        b.tapToHatchCount = 3;
+        b.feedToGrowCount = 3;
+        b.minEatTime = 4;
+        b.maxEatTime = 6;
+        b.minSleepTime = 8;
+        b.maxSleepTime = 12;
+        b.eggIdle = B.Anim("egg_idle");
+        b.eggHatch = B.Anim("egg_hatch");
+        b.eggSpine = Spine("Egg", go.transform, b.eggIdle, b.eggHatch);
+        b.newbornAwake = B.Anim("newborn_awake");
+        b.newbornEat = B.Anim("newborn_eat");
+        b.newbornSleep = B.Anim("newborn_sleep");
+        b.newbornEatEnd = B.Anim("newborn_eat_end");
+        b.newbornSleepEnd = B.Anim("newborn_sleep_end");
+        b.newbornSpine = Spine("Newborn", go.transform, b.newbornAwake, b.newbornEat, b.newbornSleep, b.newbornEatEnd, b.newbornSleepEnd);
+        // Timer.Show/Hide switch the Timer's own object, so it sits on a child.
+        b.timer = B.Add<Timer>("Timer", go.transform, 0, 2.2f);
+        b.timer.text = B.Text("TimeLeft", b.timer.transform);
+
+        MindBubble m = b.mindBubble = B.Add<MindBubble>("MindBubble", go.transform, 0, 2, -3);
+        m.animalBaby = b;
+        m.displayTime = 3;
+        m.icons = Enumerable.Repeat(B.Sprite(), 7).ToArray();
+        m.communicateIcons = Enumerable.Repeat(B.Sprite(), 4).ToArray();
+        m.iconPlaceholder = B.Add<SpriteRenderer>("Icon", m.transform);
+        m.myCollider = m.gameObject.AddComponent<BoxCollider2D>();
+        m.gameObject.AddComponent<Touchable>().type = TouchableTypes.MindBubble;
+
+        b.tapHint = B.Add<Hint>("TapHint", go.transform, 0, 1);
+        b.tapHint.animationClip = B.AnimClip("hint_tap", 1);
+        b.tapHint.animator = b.tapHint.gameObject.AddComponent<Animator>();
+        b.tapHint.animator.clips.Add(b.tapHint.animationClip);
+        b.FXStarExplosion = B.Add<ParticleSystem>("StarExplosion", go.transform);
+        b.prefabFXEgg = B.Obj("FXEgg", prefabs);
+        world.prefabAnimalBaby = go;
+    }
+
+    static SkeletonAnimation Spine(string name, Transform parent, params AnimationReferenceAsset[] anims)
+    {
+        SkeletonAnimation s = B.Skeleton(name, parent, B.SkeletonData(anims));
+        s.gameObject.AddComponent<MeshRenderer>();
+        return s;
+    }
+}
