@@ -238,6 +238,7 @@ NAME#N             in place of NAME: the N-th object of that name, from 0 (copie
     {
         StringBuilder s = new StringBuilder();
         s.AppendLine("scene " + Engine.Scene);
+        LoaderState(s);
         RoomState(s);
         JumperState(s);
         ColoringState(s);
@@ -250,6 +251,7 @@ NAME#N             in place of NAME: the N-th object of that name, from 0 (copie
         s.Append("analytics: " + string.Join(" | ", events));
         return s.ToString();
     }
+    static partial void LoaderState(StringBuilder s);
     static partial void RoomState(StringBuilder s);
     static partial void JumperState(StringBuilder s);
     static partial void ColoringState(StringBuilder s);
