@@ -68,7 +68,7 @@ NAME#N             in place of NAME: the N-th object of that name, from 0 (copie
                     break;
                 case "click":
                     Button b = Find(a[1]).GetComponent<Button>();
-                    if (!b.gameObject.activeInHierarchy || !b.interactable)
+                    if (!b.gameObject.activeInHierarchy || !b.interactable || Blocked(b.transform))
                     {
                         return a[1] + " is not clickable now";
                     }
@@ -101,6 +101,9 @@ NAME#N             in place of NAME: the N-th object of that name, from 0 (copie
             return "cannot do `" + line.Trim() + "`: " + (e is NullReferenceException ? "no such object here" : "bad arguments (try help)");
         }
     }
+
+    // A CanvasGroup that is not interactable blocks the buttons under it, as in Unity.
+    static bool Blocked(Transform t) => t != null && (t.GetComponent<CanvasGroup>()?.interactable == false || Blocked(t.parent));
 
     static float F(string s) => float.Parse(s, CultureInfo.InvariantCulture);
 
@@ -240,6 +243,7 @@ NAME#N             in place of NAME: the N-th object of that name, from 0 (copie
         s.AppendLine("scene " + Engine.Scene);
         LoaderState(s);
         RoomState(s);
+        MenusState(s);
         JumperState(s);
         ColoringState(s);
         BasketballState(s);
@@ -253,6 +257,7 @@ NAME#N             in place of NAME: the N-th object of that name, from 0 (copie
     }
     static partial void LoaderState(StringBuilder s);
     static partial void RoomState(StringBuilder s);
+    static partial void MenusState(StringBuilder s);
     static partial void JumperState(StringBuilder s);
     static partial void ColoringState(StringBuilder s);
     static partial void BasketballState(StringBuilder s);
