@@ -72,6 +72,18 @@ NAME#N             in place of NAME: the N-th object of that name, from 0 (copie
                     {
                         return a[1] + " is not clickable now";
                     }
+                    // As the EventSystem: the object's click handlers hear the press; a group above
+                    // that is not interactable stops the button.
+                    Pointer<IPointerClickHandler>(b.gameObject, h => h.OnPointerClick(new PointerEventData(null)));
+                    bool open = true;
+                    for (Transform t = b.transform; t != null; t = t.parent)
+                    {
+                        open &= t.GetComponent<CanvasGroup>()?.interactable ?? true;
+                    }
+                    if (!open)
+                    {
+                        return a[1] + " is disabled";
+                    }
                     b.onClick.Invoke();
                     break;
                 case "toggle":

@@ -168,7 +168,10 @@ public static partial class Commands
         s.AppendLine("pets: " + List(w.animals, a => (a.animalData != null ? a.animalData.type : a.initAs) + " " + a.lifeType + " " + a.state));
         s.AppendLine("eggs and babies: " + List(w.babyAnimals, b => b.animalData.type + " " + b.animalData.lifeType + " " + b.status
             + (b.animalData.lifeType == AnimalLifeTypes.Egg ? ", hatches in " + b.timer.TimeLeftText() : "")));
-        s.AppendLine("gifts: " + List(w.listGifts.list, g => (GiftboxType)g.type + " at " + g.x.ToString("0.0")));
+        s.AppendLine("shop " + (w.uiShop.activeSelf ? "open" : "closed") + ", owned: " + List(w.shopItems.Where(i => i.owned), i => i.name)
+            + "; new-item notification " + (w.shopController.newItemNotification.gameObject.activeSelf ? "on" : "off"));
+        s.AppendLine("gifts: " + List(w.listGifts.list, g => (GiftboxType)g.type + " at " + g.x.ToString("0.0"))
+            + "; shelf items shown: " + List(ItemsDisplay.instance.gameObjects.Where(g => g.activeSelf), g => g.name));
         s.AppendLine("trash: " + List(w.listTrash.list, t => (TrashType)t.type + " at " + t.x.ToString("0.0")));
         s.AppendLine("toys: " + List(w.toys, t => t.name.Replace("(Clone)", "")) + "; beds " + w.beds.Count);
         s.AppendLine("machine: " + (w.machine == null ? "none" : w.machine.working ? "working" : w.machine.result.ToString()));

@@ -1,10 +1,48 @@
+using CalneNor;
 using UnityEngine;
 
-// filled by issue 8
+/// <summary>
+/// The shop's items (World.selectedShopItems, in ShopItem order), the coins shown in the shop and
+/// the notification for an egg the player can buy.
+/// </summary>
 public class ShopController : MonoBehaviour
 {
     public NewItemNotification newItemNotification;
 
-    public void CanPurchaseNewEgg() { }
-    public void RefreshShop() { }
+    /// <summary>
+    /// Shows the notification for the first egg not yet owned that the coins pay for; else hides it.
+    /// </summary>
+    public void CanPurchaseNewEgg()
+    {
+        foreach (ShopItemData d in World.instance.selectedShopItems)
+        {
+            if (d.spawnData.spawnType == SpawnType.Animal && d.canPurchase && !d.owned && World.coinsBar.value >= d.price)
+            {
+                newItemNotification.Show(NotificationType.NewItem, d.egg);
+                return;
+            }
+        }
+        newItemNotification.Hide();
+    }
+
+    /// <summary>
+    /// Inits every item's button; a price the coins do not cover leaves its button's group not
+    /// interactable (UIClickDisabled answers a press). Owned items are saved as "Shop" + item,
+    /// which World.LoadData reads.
+    /// </summary>
+    public void RefreshShop()
+    {
+        int coins = World.coinsBar.value;
+        World.instance.textShopCoins.text = coins.ToString();
+        ShopItemData[] items = World.instance.selectedShopItems;
+        for (int i = 0; i < items.Length; i++)
+        {
+            items[i].InitShopButton();
+            items[i].priceButton.GetComponent<CanvasGroup>().interactable = coins >= items[i].price;
+            if (items[i].owned)
+            {
+                SavedData.SetInt("Shop" + (ShopItem)i, 1);
+            }
+        }
+    }
 }
