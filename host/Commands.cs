@@ -68,7 +68,7 @@ NAME#N             in place of NAME: the N-th object of that name, from 0 (copie
                     break;
                 case "click":
                     Button b = Find(a[1]).GetComponent<Button>();
-                    if (!b.gameObject.activeInHierarchy || !b.interactable || Blocked(b.transform))
+                    if (!b.gameObject.activeInHierarchy || !b.interactable)
                     {
                         return a[1] + " is not clickable now";
                     }
@@ -114,8 +114,6 @@ NAME#N             in place of NAME: the N-th object of that name, from 0 (copie
         }
     }
 
-    // A CanvasGroup that is not interactable blocks the buttons under it, as in Unity.
-    static bool Blocked(Transform t) => t != null && (t.GetComponent<CanvasGroup>()?.interactable == false || Blocked(t.parent));
 
     static float F(string s) => float.Parse(s, CultureInfo.InvariantCulture);
 

@@ -14,12 +14,6 @@ public static partial class RoomScene
     {
         World w = world;
         Transform menu = w.uiMenu.transform;
-        // Every popup closes the shop (issue 8); a bare panel stands in while it is not built.
-        if (w.uiShop == null)
-        {
-            w.uiShop = B.Obj("Shop", canvas);
-            w.uiShop.SetActive(false);
-        }
         BuildGamesList(w);
 
         PopupController ad = Popup("WatchAdGetCoins", prefabs, Popups.WatchAdGetCoins);

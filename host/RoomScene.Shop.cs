@@ -57,9 +57,6 @@ public static partial class RoomScene
             B.Text("Price", buy.transform);
         }
         shop.gameObject.SetActive(false);
-        // Popups switch the games list off; BuildMenus (issue 9) puts the real one here.
-        w.uiGamesList = B.Obj("GamesListPlaceholder", uiGame);
-        w.uiGamesList.SetActive(false);
 
         GameObject gift = B.Obj("Gift", prefabs);
         gift.AddComponent<Giftbox>().scaleSmoothTime = 0.2f;

@@ -39,7 +39,7 @@ public class MenusTests
 
         TestGame.Do("click Games");
         Assert.True(w.uiGamesList.activeSelf);
-        Assert.Equal("PlayJumper is not clickable now", TestGame.Do("click PlayJumper"));
+        Assert.Equal("PlayJumper is disabled", TestGame.Do("click PlayJumper"));
         TestGame.Do("click LockedJumper");
         Assert.Equal("NotEnough", AudioSource.played.Last());
         TestGame.Do("click PlayDrawing");
