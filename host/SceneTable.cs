@@ -7,5 +7,6 @@ public static class SceneTable
     {
         Engine.RegisterScene(0, LoaderScene.Build);
         Engine.RegisterScene(1, RoomScene.Build);
+        Engine.RegisterScene(2, JumperScene.Build);
     }
 }
