@@ -7,6 +7,7 @@ public static class SceneTable
     {
         Engine.RegisterScene(0, LoaderScene.Build);
         Engine.RegisterScene(1, RoomScene.Build);
+        Engine.RegisterScene(2, JumperScene.Build);
         Engine.RegisterScene(3, ColoringScene.Build);
         Engine.RegisterScene(4, BasketballScene.Build);
         Engine.RegisterScene(5, PostcardScene.Build);
