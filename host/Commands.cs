@@ -112,6 +112,11 @@ NAME#N             in place of NAME: the N-th object of that name, from 0 (copie
         {
             return "cannot do `" + line.Trim() + "`: " + (e is NullReferenceException ? "no such object here" : "bad arguments (try help)");
         }
+        catch (Exception e)
+        {
+            // As Unity's event system: a script's exception is logged and the game goes on.
+            return "error in `" + line.Trim() + "`: " + e;
+        }
     }
 
 
