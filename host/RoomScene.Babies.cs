@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using Spine.Unity;
 using UnityEngine;
@@ -32,13 +33,8 @@ public static partial class RoomScene
         b.timer = B.Add<Timer>("Timer", go.transform, 0, 2.2f);
         b.timer.text = B.Text("TimeLeft", b.timer.transform);
 
-        MindBubble m = b.mindBubble = B.Add<MindBubble>("MindBubble", go.transform, 0, 2, -3);
+        MindBubble m = b.mindBubble = Bubble(go.transform, 2);
         m.animalBaby = b;
-        m.displayTime = 3;
-        m.icons = Enumerable.Repeat(B.Sprite(), 7).ToArray();
-        m.communicateIcons = Enumerable.Repeat(B.Sprite(), 4).ToArray();
-        m.iconPlaceholder = B.Add<SpriteRenderer>("Icon", m.transform);
-        m.myCollider = m.gameObject.AddComponent<BoxCollider2D>();
         m.gameObject.AddComponent<Touchable>().type = TouchableTypes.MindBubble;
 
         b.tapHint = B.Add<Hint>("TapHint", go.transform, 0, 1);
@@ -48,6 +44,24 @@ public static partial class RoomScene
         b.FXStarExplosion = B.Add<ParticleSystem>("StarExplosion", go.transform);
         b.prefabFXEgg = B.Obj("FXEgg", prefabs);
         world.prefabAnimalBaby = go;
+    }
+
+    /// <summary>A thought bubble above a creature: an icon per MindBubbleType and per MindBubbleEmoji.</summary>
+    static MindBubble Bubble(Transform parent, float y)
+    {
+        MindBubble m = B.Add<MindBubble>("MindBubble", parent, 0, y, -3);
+        m.displayTime = 3;
+        m.icons = Icons<MindBubbleType>();
+        m.communicateIcons = Icons<MindBubbleEmoji>();
+        m.iconPlaceholder = B.Add<SpriteRenderer>("Icon", m.transform);
+        m.myCollider = m.gameObject.AddComponent<BoxCollider2D>();
+        return m;
+    }
+
+    // Named after their enum members, so `state` tells which one shows.
+    static Sprite[] Icons<T>()
+    {
+        return Enum.GetNames(typeof(T)).Select(n => { Sprite s = B.Sprite(); s.name = n; return s; }).ToArray();
     }
 
     static SkeletonAnimation Spine(string name, Transform parent, params AnimationReferenceAsset[] anims)

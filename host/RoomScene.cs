@@ -165,9 +165,11 @@ public static partial class Commands
         s.AppendLine((World.inGame ? "room" : "menu") + (w.panelAd.panel.activeSelf ? " with ad panel" : "") + ", fade " + w.imgFade.color.a.ToString("0.00")
             + ", camera x " + w.gameCamera.transform.position.x.ToString("0.00") + ", room width " + w.roomWidthLeft + " left, " + w.roomWidthRight + " right");
         s.AppendLine("coins " + World.coinsBar.value + " (bar shows " + World.coinsBar.text.text + ")");
-        s.AppendLine("pets: " + List(w.animals, a => (a.animalData != null ? a.animalData.type : a.initAs) + " " + a.lifeType + " " + a.state));
-        s.AppendLine("eggs and babies: " + List(w.babyAnimals, b => b.animalData.type + " " + b.animalData.lifeType + " " + b.status
+        s.AppendLine("pets: " + List(w.animals, a => (a.animalData != null ? a.animalData.type : a.initAs) + " " + a.lifeType + " " + a.state
+            + " at " + Xyz(a.transform.position) + Bubble(a.mindBubble)));
+        s.AppendLine("eggs and babies: " + List(w.babyAnimals, b => b.animalData.type + " " + b.animalData.lifeType + " " + b.status + Bubble(b.mindBubble)
             + (b.animalData.lifeType == AnimalLifeTypes.Egg ? ", hatches in " + b.timer.TimeLeftText() : "")));
+        PetsState(s);
         s.AppendLine("gifts: " + List(w.listGifts.list, g => (GiftboxType)g.type + " at " + g.x.ToString("0.0")));
         s.AppendLine("trash: " + List(w.listTrash.list, t => (TrashType)t.type + " at " + t.x.ToString("0.0")));
         s.AppendLine("toys: " + List(w.toys, t => t.name.Replace("(Clone)", "")) + "; beds " + w.beds.Count);

@@ -43,6 +43,7 @@ public class ItemBehaviour : MonoBehaviour
         AnimalBehaviour animal = Touchable.Owner<AnimalBehaviour>(go);
         if (animal != null && animal.CanInteract())
         {
+            animal.Eat();
             animal.mindBubble.Show((int)MindBubbleType.AdultFeed);
             SoundController.instance.PlaySound(Sounds.BabyEating, 1, true, animal.transform.position.x);
         }
@@ -50,7 +51,11 @@ public class ItemBehaviour : MonoBehaviour
 
     public void CancelInteraction()
     {
+        // Only a held item has left its place; one never shown has not read home yet.
+        if (held)
+        {
+            transform.position = home;
+        }
         held = false;
-        transform.position = home;
     }
 }
