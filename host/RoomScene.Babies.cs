@@ -44,6 +44,15 @@ public static partial class RoomScene
         b.FXStarExplosion = B.Add<ParticleSystem>("StarExplosion", go.transform);
         b.prefabFXEgg = B.Obj("FXEgg", prefabs);
         world.prefabAnimalBaby = go;
+
+        // Tapping an egg that still counts down: an ad takes 20 minutes off its time.
+        PopupController p = B.UI<PopupController>("SpeedUpPopup", prefabs);
+        p.popupType = Popups.AdSkipEggHatching;
+        p.speedUp = B.UI<SpeedUpTimer>("SpeedUpTimer", p.transform);
+        p.speedUp.text = B.Text("SpeedUpTime", p.speedUp.transform);
+        B.Button("SpeedUpAd", p.transform, p.ButtonPress);
+        B.Button("SpeedUpClose", p.transform, p.Close);
+        world.prefabsPopup[(int)Popups.AdSkipEggHatching] = p.gameObject;
     }
 
     /// <summary>A thought bubble above a creature: an icon per MindBubbleType and per MindBubbleEmoji.</summary>
@@ -69,5 +78,14 @@ public static partial class RoomScene
         SkeletonAnimation s = B.Skeleton(name, parent, B.SkeletonData(anims));
         s.gameObject.AddComponent<MeshRenderer>();
         return s;
+    }
+}
+
+public static partial class Commands
+{
+    static string Cracks(AnimalBabyBehaviour b)
+    {
+        string crack = b.eggSpine.Skeleton.GetAttachment("crack");
+        return (b.tapHint.state == HintState.Enable ? ", tap to crack" : "") + (crack != null ? ", " + crack : "");
     }
 }

@@ -168,7 +168,7 @@ public static partial class Commands
         s.AppendLine("pets: " + List(w.animals, a => (a.animalData != null ? a.animalData.type : a.initAs) + " " + a.lifeType + " " + a.state
             + " at " + Xyz(a.transform.position) + Bubble(a.mindBubble)));
         s.AppendLine("eggs and babies: " + List(w.babyAnimals, b => b.animalData.type + " " + b.animalData.lifeType + " " + b.status + Bubble(b.mindBubble)
-            + (b.animalData.lifeType == AnimalLifeTypes.Egg ? ", hatches in " + b.timer.TimeLeftText() : "")));
+            + (b.animalData.lifeType == AnimalLifeTypes.Egg ? ", hatches in " + b.timer.TimeLeftText() + Cracks(b) : "")));
         PetsState(s);
         s.AppendLine("gifts: " + List(w.listGifts.list, g => (GiftboxType)g.type + " at " + g.x.ToString("0.0")));
         s.AppendLine("trash: " + List(w.listTrash.list, t => (TrashType)t.type + " at " + t.x.ToString("0.0")));
