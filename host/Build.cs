@@ -81,9 +81,12 @@ public static class Build
         return c;
     }
 
+    /// <summary>A screen-space canvas: its rect covers the screen.</summary>
     public static Canvas Canvas(string name = "Canvas")
     {
-        return UI<Canvas>(name, null);
+        Canvas c = UI<Canvas>(name, null);
+        ((RectTransform)c.transform).sizeDelta = new Vector2(Screen.width, Screen.height);
+        return c;
     }
 
     /// <summary>A UI object: its transform is a RectTransform.</summary>

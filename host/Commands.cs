@@ -72,9 +72,24 @@ NAME#N             in place of NAME: the N-th object of that name, from 0 (copie
                     {
                         return a[1] + " is not clickable now";
                     }
-                    // As the EventSystem: the object's click handlers hear the press; a group above
-                    // that is not interactable stops the button.
-                    Pointer<IPointerClickHandler>(b.gameObject, h => h.OnPointerClick(new PointerEventData(null)));
+                    // As the EventSystem: the press lands on the topmost target, a child EventTrigger
+                    // laid over the button if there is one, which hears pointer down and up and takes
+                    // the click; else the button's click handlers hear it and a group above that is
+                    // not interactable stops the button.
+                    EventTrigger over = b.GetComponentsInChildren<EventTrigger>().FirstOrDefault(t => t.gameObject != b.gameObject);
+                    GameObject hit = over?.gameObject ?? b.gameObject;
+                    PointerEventData e = new PointerEventData(null);
+                    Pointer<EventTrigger>(hit, h => h.OnPointerDown(e));
+                    for (; frames < PressFrames; frames++)
+                    {
+                        Engine.Step();
+                    }
+                    Pointer<EventTrigger>(hit, h => h.OnPointerUp(e));
+                    if (over != null)
+                    {
+                        break;
+                    }
+                    Pointer<IPointerClickHandler>(b.gameObject, h => h.OnPointerClick(e));
                     bool open = true;
                     for (Transform t = b.transform; t != null; t = t.parent)
                     {
@@ -194,6 +209,9 @@ NAME#N             in place of NAME: the N-th object of that name, from 0 (copie
         Input.SetTouches();
         return steps + 2;
     }
+
+    // Frames a finger holds a button down (0.1 s).
+    const int PressFrames = 6;
 
     // Pixels a press moves before its drag begins (the EventSystem's drag threshold).
     const float DragThreshold = 30;

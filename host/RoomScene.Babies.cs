@@ -29,6 +29,9 @@ public static partial class RoomScene
         b.newbornEatEnd = B.Anim("newborn_eat_end");
         b.newbornSleepEnd = B.Anim("newborn_sleep_end");
         b.newbornSpine = Spine("Newborn", go.transform, b.newbornAwake, b.newbornEat, b.newbornSleep, b.newbornEatEnd, b.newbornSleepEnd);
+        // Smaller further back; on the looks, as the baby scales its root as it appears.
+        b.eggSpine.gameObject.AddComponent<ScaleByZ>();
+        b.newbornSpine.gameObject.AddComponent<ScaleByZ>();
         // Timer.Show/Hide switch the Timer's own object, so it sits on a child.
         b.timer = B.Add<Timer>("Timer", go.transform, 0, 2.2f);
         b.timer.text = B.Text("TimeLeft", b.timer.transform);

@@ -17,7 +17,9 @@ public static partial class RoomScene
         BuildGamesList(w);
 
         PopupController ad = Popup("WatchAdGetCoins", prefabs, Popups.WatchAdGetCoins);
-        B.Button("WatchAd", ad.transform, ad.ButtonPress);
+        UIPulsate pulse = B.Button("WatchAd", ad.transform, ad.ButtonPress).gameObject.AddComponent<UIPulsate>();
+        pulse.frequency = 5;
+        pulse.amplitude = 0.1f;
         B.Button("CloseWatchAd", ad.transform, ad.Close);
         w.prefabsPopup[(int)Popups.WatchAdGetCoins] = ad.gameObject;
         w._coinsBar.addCoinsButton.onClick.AddListener(w.OpenWatchAdGetCoinsPopUp);
@@ -34,6 +36,8 @@ public static partial class RoomScene
         w.restorePurchase = B.Button("RestorePurchase", menu, store.RestorePurchases).gameObject;
         w.IAPobject = B.Button("UnlockAll", uiNoDecorate, store.BuyUnlockAll).gameObject.AddComponent<IAPItem>();
         w.IAPobject.price = B.Text("Price", w.IAPobject.transform);
+        w.IAPobject.lerpColor = w.IAPobject.gameObject.AddComponent<LerpColor>();
+        w.IAPobject.lerpColor.image = w.IAPobject.GetComponent<Image>();
         w.iapShopParticles = B.Add<ParticleSystem>("IAPShopParticles", uiNoDecorate).gameObject;
         w.IapFade = B.Image("IAPFade", canvas);
         w.SetIAPFade(0);
@@ -99,6 +103,7 @@ public static partial class RoomScene
             g.animal = Group("Animal", g.transform);
             g.animalEgg = Group("Egg", g.transform);
             g.play = Group("Play" + name, g.transform, plays[i]);
+            g.play.gameObject.AddComponent<UIClickDisabled>();
             g.inactiveClickHandler = Group("Locked" + name, g.transform, g.OnClickInactive);
             g.inactiveScaleFeedback = g.animalEgg.gameObject.AddComponent<LerpScale>();
             g.inactiveColorFeedback = g.animalEgg.gameObject.AddComponent<LerpColor>();
@@ -131,7 +136,7 @@ public static partial class Commands
         s.AppendLine("games list " + (w.uiGamesList.activeInHierarchy ? "open: " + List(g.selectedLockData, d => d.game + " "
             + (d.displayObject.GetComponent<GameListGame>().animalEgg.gameObject.activeSelf ? "egg" : "playable") + (d.isPlayed ? " played" : "")) : "closed")
             + "; games notification " + g.gamesNotification.state + "; tutorial " + (World.tutorialMode ? "on" : "off"));
-        s.AppendLine("watch-ad popup " + (w.watchAdGetCoinsPopup != null ? "open" : "closed") + ", privacy policy " + (w.privacyPolicy.gameObject.activeSelf ? "open" : "closed")
+        s.AppendLine("watch-ad popup " + (w.watchAdGetCoinsPopup != null ? "open, WatchAd size " + w.watchAdGetCoinsPopup.GetComponentInChildren<UIPulsate>().transform.localScale.x.ToString("0.00") : "closed") + ", privacy policy " + (w.privacyPolicy.gameObject.activeSelf ? "open" : "closed")
             + ", last link " + (Application.lastUrl ?? "none"));
         s.AppendLine("unlock all " + (w.unlockAll ? "bought" : "not bought") + ", button " + (w.IAPobject.gameObject.activeSelf ? w.IAPobject.price.text.Replace("\n", " ") : "hidden")
             + ", add coins " + (World.coinsBar.addCoinsButton.gameObject.activeSelf ? "shown" : "hidden"));

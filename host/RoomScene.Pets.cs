@@ -33,6 +33,7 @@ public static partial class RoomScene
         box.offset = new Vector2(0, 1);
         a.touchableCollider = box;
         go.AddComponent<Touchable>().type = TouchableTypes.Animal;
+        go.AddComponent<ScaleByZ>();
         MindBubble m = a.mindBubble = Bubble(go.transform, 3);
         m.animal = a;
         m.goPostcard = B.Obj("Postcard", m.transform);

@@ -15,12 +15,21 @@ public static partial class RoomScene
     static partial void BuildShop()
     {
         World w = world;
-        w.uiShopButton = B.Button("Shop", uiNoDecorate, w.Shop).transform;
+        w.uiShopButton = Animated(B.Button("Shop", uiNoDecorate, w.Shop)).transform;
         PopupController shop = B.UI<PopupController>("ShopUI", canvas);
         shop.popupType = Popups.Shop;
         w.uiShop = shop.gameObject;
         B.Button("CloseShop", shop.transform, shop.Close);
         w.textShopCoins = B.Text("ShopCoins", shop.transform);
+        // The item list scrolls by its scrollbar (at the top: value 1); one item at a time shakes.
+        UIScrollbarFix list = B.UI<UIScrollbarFix>("ShopList", shop.transform);
+        list.scrollRect = list.gameObject.AddComponent<ScrollRect>();
+        list.scrollbar = B.UI<Scrollbar>("ShopScrollbar", shop.transform);
+        list.scrollbar.value = 1;
+        RandomItemShake shake = shop.gameObject.AddComponent<RandomItemShake>();
+        shake.speed = 20;
+        shake.amount = 8;
+        shake.objList = new RectTransform[w.shopItems.Length];
         for (int i = 0; i < w.shopItems.Length; i++)
         {
             ShopItemData d = w.shopItems[i];
@@ -47,8 +56,8 @@ public static partial class RoomScene
             d.price = prices[i];
             d.canPurchase = true;
             d.egg = B.Sprite();
-            d.uiGO = B.Obj(d.name + "Item", shop.transform);
-            B.Image(image, B.UI<RectTransform>("Frame", d.uiGO.transform));
+            d.uiGO = B.Obj(d.name + "Item", list.transform);
+            B.Image(image, shake.objList[i] = B.UI<RectTransform>("Frame", d.uiGO.transform));
             // The price button: its group is left not interactable when the coins fall short.
             Button buy = B.Button(d.name, d.uiGO.transform, d.Buy);
             buy.gameObject.AddComponent<CanvasGroup>();
@@ -64,6 +73,7 @@ public static partial class RoomScene
         gift.AddComponent<Touchable>().type = TouchableTypes.Gift;
         // Looks by Giftbox.Start: coins, two item boxes, the machine.
         Transform looks = B.Obj("Looks", gift.transform).transform;
+        gift.GetComponent<Giftbox>().scaleByZ = looks.gameObject.AddComponent<ScaleByZ>();
         foreach (string n in new[] { "CoinsBox", "ItemBox1", "ItemBox2", "MachineBox" })
         {
             B.Obj(n, looks).SetActive(false);
@@ -82,6 +92,8 @@ public static partial class RoomScene
             GameObject t = w.prefabsTrash[i] = B.Obj(trash[i], prefabs);
             t.AddComponent<CircleCollider2D>().radius = 0.4f;
             t.AddComponent<Touchable>().type = TouchableTypes.Trash;
+            // Pieces lying on the floor each sit a little further back, so none flickers through another.
+            t.AddComponent<ScaleByZ>().incrementOffset = true;
         }
     }
 }

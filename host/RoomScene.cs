@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text;
 using UnityEngine;
 using UnityEngine.Audio;
+using UnityEngine.UI;
 using B = Build;
 
 /// <summary>
@@ -109,6 +110,7 @@ public static partial class RoomScene
         canvas = c.transform;
         Transform menu = B.Obj("Menu", canvas).transform;
         w.uiMenu = menu.gameObject;
+        MenuBackground(menu);
         w.transformPlayButton = B.Button("Play", menu, w.StartGame).transform;
         w.panelAd = B.Add<PanelAdController>("PanelAd", menu);
         w.panelAd.panel = B.Image("AdPanel", w.panelAd.transform).gameObject;
@@ -121,9 +123,9 @@ public static partial class RoomScene
         w.uiGame = uiGame.gameObject;
         uiNoDecorate = B.Obj("NoDecorate", uiGame).transform;
         w.uiNoDecorate = uiNoDecorate.gameObject;
-        B.Button("Back", uiNoDecorate, w.Back);
-        B.Button("Decorate", uiNoDecorate, w.DecorateMode);
-        w.uiGames = B.Button("Games", uiNoDecorate, w.GamesOpen).gameObject;
+        Animated(B.Button("Back", uiNoDecorate, w.Back));
+        Animated(B.Button("Decorate", uiNoDecorate, w.DecorateMode));
+        w.uiGames = Animated(B.Button("Games", uiNoDecorate, w.GamesOpen)).gameObject;
         w.uiDecorate = B.Obj("DecorateUI", uiGame);
         B.Button("DecorateDone", w.uiDecorate.transform, w.DecorateMode);
         w.uiDecorate.SetActive(false);
@@ -141,6 +143,45 @@ public static partial class RoomScene
         g.gamesNotification = Notification("GamesNotification");
         g.shopNotification = w.shopController.newItemNotification;
         w.imgFade = B.Image("Fade", canvas);
+    }
+
+    /// <summary>A room button that bounces while pressed; the press lands on its child trigger,
+    /// which fires onClick on pointer down.</summary>
+    static Button Animated(Button b)
+    {
+        UIAnimatedButton a = b.gameObject.AddComponent<UIAnimatedButton>();
+        a.curve = AnimationCurves.Bounce;
+        a.amplitude = 0.2f;
+        B.UI<UIAnimatedButtonEventTrigger>("Press", b.transform);
+        return b;
+    }
+
+    /// <summary>The title screen's background fitted to the canvas, and sparkles that appear one by
+    /// one, twinkle and drift about it.</summary>
+    static void MenuBackground(Transform menu)
+    {
+        BackgroundUI bg = B.Image("MenuBackground", menu, B.Sprite(1024, 512)).gameObject.AddComponent<BackgroundUI>();
+        bg.img = bg.GetComponent<Image>();
+        bg.rectTransform = bg.img.rectTransform;
+        bg.canvasTransform = (RectTransform)canvas;
+        AnimatedImage sparkles = B.UI<AnimatedImage>("Sparkles", menu);
+        sparkles.bounds = bg.rectTransform;
+        sparkles.objList = new RectTransform[3];
+        for (int i = 0; i < 3; i++)
+        {
+            Image s = B.Image("Sparkle", sparkles.transform);
+            s.gameObject.AddComponent<LerpScale>().lerpCount = 0;
+            LerpColor c = s.gameObject.AddComponent<LerpColor>();
+            c.image = s;
+            c.endColor = new Color(1, 1, 1, 0);
+            c.lerpCount = 0;
+            LerpPosition p = s.gameObject.AddComponent<LerpPosition>();
+            p.obj = sparkles.objList[i] = s.rectTransform;
+            p.bounds = bg.rectTransform;
+            p.lerpState = LerpPositionState.Random;
+            p.lerpCount = 0;
+            p.lerpSpeed = 1;
+        }
     }
 
     static NewItemNotification Notification(string name)
@@ -172,6 +213,7 @@ public static partial class Commands
         PetsState(s);
         s.AppendLine("shop " + (w.uiShop.activeSelf ? "open" : "closed") + ", owned: " + List(w.shopItems.Where(i => i.owned), i => i.name)
             + "; new-item notification " + (w.shopController.newItemNotification.gameObject.activeSelf ? "on" : "off"));
+        Helpers(s, w);
         s.AppendLine("gifts: " + List(w.listGifts.list, g => (GiftboxType)g.type + " at " + g.x.ToString("0.0"))
             + "; shelf items shown: " + List(ItemsDisplay.instance.gameObjects.Where(g => g.activeSelf), g => g.name));
         s.AppendLine("trash: " + List(w.listTrash.list, t => (TrashType)t.type + " at " + t.x.ToString("0.0")));
@@ -179,6 +221,27 @@ public static partial class Commands
         s.AppendLine("machine: " + (w.machine == null ? "none" : w.machine.working ? "working" : w.machine.result.ToString()));
         s.AppendLine("music " + (w.toggleMusic.isOn ? "on" : "off") + ", sfx " + (w.toggleSFX.isOn ? "on" : "off") + "; mixer "
             + List(w.mixer.values, v => v.Key + " " + v.Value));
+    }
+
+    /// <summary>The UI helpers at work: the menu's background and sparkles, the shop list and its
+    /// shaking item, the sizes by depth in the room.</summary>
+    static void Helpers(StringBuilder s, World w)
+    {
+        if (w.uiMenu.activeSelf)
+        {
+            RectTransform bg = w.uiMenu.GetComponentInChildren<BackgroundUI>().rectTransform;
+            s.AppendLine("menu background " + bg.sizeDelta.x + "x" + bg.sizeDelta.y + ", sparkles: " + List(w.uiMenu.GetComponentInChildren<AnimatedImage>().objList,
+                r => "size " + r.localScale.x.ToString("0.00") + " at " + r.localPosition.x.ToString("0") + " " + r.localPosition.y.ToString("0")));
+        }
+        if (w.uiShop.activeSelf)
+        {
+            RandomItemShake shake = w.uiShop.GetComponent<RandomItemShake>();
+            Transform item = shake.objList[shake.itemIndex];
+            s.AppendLine("shop list at " + w.uiShop.GetComponentInChildren<ScrollRect>().normalizedPosition.y.ToString("0.00") + "; "
+                + (shake.enabled && !w.unlockAll ? item.parent.name + " shakes, x " + item.localPosition.x.ToString("0.0") : "no shake"));
+        }
+        var depth = Engine.Objects().Select(g => g.GetComponent<ScaleByZ>()).Where(z => z != null && z.gameObject.activeInHierarchy);
+        s.AppendLine("sizes by depth: " + List(depth, z => (z.GetComponent<Touchable>() ? z.name : z.transform.parent.name) + " " + z.transform.localScale.x.ToString("0.00")));
     }
 
     static string List<T>(IEnumerable<T> items, Func<T, string> text)
