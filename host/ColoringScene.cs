@@ -17,14 +17,6 @@ public static class ColoringScene
 
     public static void Build()
     {
-        // Typed `scene 3` without the room: the pictures read the room's World (unlockAll), and
-        // only World saves; an idle one stands in for it.
-        if (World.instance is null)
-        {
-            GameObject idle = B.Obj("World");
-            idle.SetActive(false);
-            World.instance = idle.AddComponent<World>();
-        }
         B.Sound();
         Transform prefabs = B.Prefabs();
         ColoringController c = B.Add<ColoringController>("ColoringController");

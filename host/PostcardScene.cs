@@ -11,7 +11,6 @@ public static class PostcardScene
 {
     public static void Build()
     {
-        RoomLeftBehind();
         PostcardController pc = global::Build.Add<PostcardController>("PostcardController");
         pc.gameCam = global::Build.Camera("GameCamera", 5, 0, 0, -10, true);
         // The card camera renders only when told (each stamp, the recipient, the save) into a small texture.
@@ -81,32 +80,6 @@ public static class PostcardScene
         global::Build.Sound();
     }
 
-    /// <summary>
-    /// Scene 5 is entered from the room, and Unity keeps World.instance pointing at the room's
-    /// World after it is gone. Started straight at scene 5 there is none: the host leaves a like
-    /// one, already destroyed, holding the adult pets of the save.
-    /// </summary>
-    static void RoomLeftBehind()
-    {
-        if (!ReferenceEquals(World.instance, null))
-        {
-            return;
-        }
-        GameObject room = new GameObject("Room");
-        room.SetActive(false);
-        World.instance = room.AddComponent<World>();
-        for (int i = 0; i < (int)AnimalTypes.None; i++)
-        {
-            int life = SavedData.GetInt(((AnimalTypes)i).ToString(), -1);
-            if (life > 1)
-            {
-                AnimalBehaviour a = room.AddComponent<AnimalBehaviour>();
-                a.animalData = new AnimalData { type = (AnimalTypes)i, lifeType = (AnimalLifeTypes)life };
-                World.instance.animals.Add(a);
-            }
-        }
-        UnityEngine.Object.DestroyImmediate(room);
-    }
 }
 
 public static partial class Commands

@@ -19,7 +19,7 @@ public class ColoringTests
     [Fact]
     public void LockedPictureOpensAfterTheAdAndStaysOpenAfterARestart()
     {
-        TestGame.Start(3);
+        TestGame.EnterGame(3);
         ColoringController c = ColoringController.instance;
         Assert.Equal(new[] { false, false, true, true }, c.pictureLocks);
         TestGame.Do("click Picture2");
@@ -28,7 +28,7 @@ public class ColoringTests
         Assert.False(c.pictureButtons[2].transform.GetChild(2).gameObject.activeSelf);
         Assert.Equal(0, SavedData.GetInt("PictureLocks2", 1));
 
-        TestGame.Relaunch(3);
+        TestGame.EnterGame(3, true);
         c = ColoringController.instance;
         Assert.Equal(new[] { false, false, false, true }, c.pictureLocks);
         Assert.False(c.pictureButtons[2].transform.GetChild(2).gameObject.activeSelf);
@@ -40,7 +40,7 @@ public class ColoringTests
     [Fact]
     public void UnlockAllOpensEveryPictureWithoutAnAd()
     {
-        TestGame.Start(3);
+        TestGame.EnterGame(3);
         // As the room leaves World after a paid unlock-all.
         World.instance.unlockAll = true;
         TestGame.Do("scene 3");
@@ -51,7 +51,7 @@ public class ColoringTests
     [Fact]
     public void PaletteBucketBrushAndClearPaintTheParts()
     {
-        TestGame.Start(3);
+        TestGame.EnterGame(3);
         ColoringController c = ColoringController.instance;
         TestGame.Do("click Picture0");
         Assert.Equal(c.colorsList[0], c.drawColor);
@@ -86,7 +86,7 @@ public class ColoringTests
     [Fact]
     public void DoneSavesThePictureAndGoesBackToTheRoomAfterTheForcedAd()
     {
-        TestGame.Start(3);
+        TestGame.EnterGame(3);
         TestGame.Do("click Picture1");
         TestGame.Do("click Done");
         string file = Path.Combine(TestGame.DataPath, "Picture1.png");

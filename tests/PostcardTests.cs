@@ -12,7 +12,7 @@ public class PostcardTests
     [Fact]
     public void FiveStickersAreFreeAndALockedOneIsUnlockedForGoodByItsAd()
     {
-        TestGame.Start(5);
+        TestGame.EnterGame(5);
         PostcardController pc = PostcardController.instance;
         Assert.Equal(new[] { false, false, false, false, false, true, true, true, true, true }, pc.stickerLocks);
         Assert.True(pc.stickerButtons[5].adLock.activeSelf);
@@ -30,7 +30,7 @@ public class PostcardTests
     [Fact]
     public void AnUpwardDragStampsTheStickerOnReleaseASidewaysOneDoesNot()
     {
-        TestGame.Start(5);
+        TestGame.EnterGame(5);
         PostcardController pc = PostcardController.instance;
         // Where the stamp is at each Drag event the sticker gets.
         List<Vector3> held = new List<Vector3>();
@@ -64,7 +64,8 @@ public class PostcardTests
         TestGame.Start();
         SavedData.SetInt("dog", (int)AnimalLifeTypes.Adult);
         SavedData.SetInt("fox", (int)AnimalLifeTypes.Newborn);
-        TestGame.Do("scene 5");
+        SavedData.Save();
+        TestGame.EnterGame(5, true);
         PostcardController pc = PostcardController.instance;
         TestGame.Do("click Send");
         Assert.Equal("fox is not clickable now", TestGame.Do("click fox"));

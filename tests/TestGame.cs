@@ -85,14 +85,29 @@ public static class TestGame
     public static string Do(string command) => Commands.Execute(command);
 
     /// <summary>A first launch in scene 1, then Play until the room is entered.</summary>
-    public static World EnterRoom()
+    public static World EnterRoom(bool relaunch = false)
     {
-        Start(1);
+        if (relaunch)
+        {
+            Relaunch(1);
+        }
+        else
+        {
+            Start(1);
+        }
         Do("click Play");
         for (int i = 0; i < 600 && !World.inGame; i++)
         {
             Engine.Step();
         }
         return World.instance;
+    }
+
+    /// <summary>The room, then a mini-game's scene, as its Play button loads it.</summary>
+    public static void EnterGame(int scene, bool relaunch = false)
+    {
+        EnterRoom(relaunch);
+        UnityEngine.SceneManagement.SceneManager.LoadScene(scene);
+        Engine.Step();
     }
 }

@@ -1,6 +1,6 @@
 // Stand-in for the maker's SDK saved data (CalneNor.SavedData): ints, strings and JSON texts kept in one file, SavedData.json under Application.persistentDataPath.
 // The file is read at first use, or again by Load() (the stand-in's own entry: tests call it to
-// simulate a new launch), and written only by Save().
+// simulate a new launch), and written by Save() and when the application quits.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -20,6 +20,12 @@ namespace CalneNor
         }
 
         static SaveFile data;
+
+        static SavedData()
+        {
+            Application.quitting += Save;
+        }
+
         static bool firstRun;
         static float launchTime;
 

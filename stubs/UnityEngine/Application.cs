@@ -35,5 +35,10 @@ namespace UnityEngine
         }
 
         public static void Quit() { quitRequested = true; }
+
+        // Raised by the driver's Engine.Quit after OnApplicationQuit, as Unity raises it on exit.
+        public static event Action quitting;
+
+        internal static void RaiseQuitting() { quitting?.Invoke(); }
     }
 }

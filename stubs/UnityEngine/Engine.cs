@@ -120,6 +120,7 @@ namespace UnityEngine
             foreach (Component c in comps.ToArray())
                 if (!c.destroyed)
                     Call(c, "OnApplicationQuit", null);
+            Application.RaiseQuitting();
         }
 
         public static void Send(GameObject target, string message, object arg)
