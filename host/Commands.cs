@@ -258,6 +258,7 @@ NAME#N             in place of NAME: the N-th object of that name, from 0 (copie
         s.AppendLine("scene " + Engine.Scene);
         LoaderState(s);
         RoomState(s);
+        ToysState(s);
         MenusState(s);
         JumperState(s);
         ColoringState(s);
@@ -272,6 +273,7 @@ NAME#N             in place of NAME: the N-th object of that name, from 0 (copie
     }
     static partial void LoaderState(StringBuilder s);
     static partial void RoomState(StringBuilder s);
+    static partial void ToysState(StringBuilder s);
     static partial void MenusState(StringBuilder s);
     static partial void JumperState(StringBuilder s);
     static partial void ColoringState(StringBuilder s);

@@ -45,6 +45,7 @@ public class AnimalBehaviour : MonoBehaviour
     bool talked;
     SpineAni moving;
     AnimalDialog dialog;
+    AnimalBehaviour partner;
 
     public void Init(AnimalData _animalData)
     {
@@ -70,6 +71,17 @@ public class AnimalBehaviour : MonoBehaviour
     {
         // Whatever held the pet played its own animations.
         moving = null;
+    }
+
+    void OnDisable()
+    {
+        // A toy or bed took the pet, in the room: the dialog it runs would stand still, so the
+        // other pet walks on.
+        if (dialog != null && gameObject.activeInHierarchy && dialog.state == AnimalDialogState.InProgress)
+        {
+            dialog.EndDialog();
+            partner.SetWalkstate();
+        }
     }
 
     /// <summary>A pet may be picked up, fed and dropped unless a toy or bed holds it or it flies.</summary>
@@ -320,6 +332,7 @@ public class AnimalBehaviour : MonoBehaviour
             {
                 dialog = new AnimalDialog();
                 dialog.Init(this, other, angle);
+                partner = other;
                 return;
             }
         }
