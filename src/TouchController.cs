@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Room input. The first touch, or the mouse, becomes a DorvaraTouch. A press on a UI item drags
-/// the item, on a pet drags the pet, on a decorate copy slides it; a press on another Touchable is
+/// the item, on a pet drags the pet, on a decorate copy moves it; a press on another Touchable is
 /// handed on by its type. Any other drag pans the camera.
 /// </summary>
 public class TouchController : MonoBehaviour
@@ -90,6 +90,8 @@ public class TouchController : MonoBehaviour
             case TouchableTypes.DecorateObject:
                 slide = t.decorateObject.transform;
                 offset = slide.position - touch.pos;
+                // Up the screen is back into the room.
+                offset.z = slide.position.z - touch.pos.y;
                 break;
             case TouchableTypes.Baby:
                 Touchable.Owner<AnimalBabyBehaviour>(go).OnTouch(touch);
@@ -142,10 +144,12 @@ public class TouchController : MonoBehaviour
         }
         else if (slide != null)
         {
-            // Only x moves; depth and height stay where the object stands.
+            // x along the room, depth z with the finger's height; the floor gives y.
             World w = World.instance;
             Vector3 pos = slide.position;
             pos.x = Mathf.Clamp(touch.pos.x + offset.x, -w.roomWidthLeft + 1, w.roomWidthRight - 1);
+            pos.z = Mathf.Clamp(touch.pos.y + offset.z, -1, 3);
+            pos.y = w.GetYFromZ(pos.z);
             slide.position = pos;
         }
         else

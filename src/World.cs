@@ -513,7 +513,7 @@ public class World : MonoBehaviour
         gameParent.gameObject.SetActive(!decorateMode);
         if (decorateMode)
         {
-            Decoratable[] d = gameParent.GetComponentsInChildren<Decoratable>();
+            Decoratable[] d = gameParent.GetComponentsInChildren<Decoratable>(true);
             int l = d.Length;
             for (int i = 0; i < l; i++)
             {

@@ -159,4 +159,25 @@ public class ToysTests
         Assert.Equal(AnimalState.Walking, cat.state);
         Assert.Equal(coins + w.coinsAfterSleep[0], World.coinsBar.value);
     }
+
+    [Fact]
+    public void DecorateModeMovesACopyAlongTheRoomAndInDepthAndTheToyKeepsThePlace()
+    {
+        World w = Room("Trampoline");
+        TestGame.Do("click Decorate");
+        Assert.False(w.gameParent.gameObject.activeSelf);
+        Assert.Equal(1, w.decorateParent.childCount);
+        TestGame.Do("drag Trampoline(Clone) 900 200");
+        Vector3 at = Engine.Find("Trampoline(Clone)").transform.position;
+        Assert.True(at.x > 3 && at.z > 0);
+        TestGame.Do("click DecorateDone");
+        Assert.True(at == w.toys[0].transform.position);
+        Engine.Run(1);
+
+        TestGame.Relaunch(1);
+        TestGame.Do("click Play");
+        Vector3 loaded = World.instance.toys[0].transform.position;
+        Assert.Equal(at.x, loaded.x, 1);
+        Assert.Equal(at.z, loaded.z, 1);
+    }
 }
