@@ -177,6 +177,7 @@ public static partial class Commands
         s.AppendLine("trash: " + List(w.listTrash.list, t => (TrashType)t.type + " at " + t.x.ToString("0.0")));
         s.AppendLine("toys: " + List(w.toys, t => t.name.Replace("(Clone)", "")) + "; beds " + w.beds.Count);
         s.AppendLine("machine: " + (w.machine == null ? "none" : w.machine.working ? "working" : w.machine.result.ToString()));
+        MachineState(s);
         s.AppendLine("music " + (w.toggleMusic.isOn ? "on" : "off") + ", sfx " + (w.toggleSFX.isOn ? "on" : "off") + "; mixer "
             + List(w.mixer.values, v => v.Key + " " + v.Value));
     }

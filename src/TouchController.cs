@@ -107,10 +107,9 @@ public class TouchController : MonoBehaviour
                 Touchable.Owner<ToyBall>(go).OnTouch(touch);
                 break;
             case TouchableTypes.Machine:
-                // Machine.OnTouch does nothing; a tap on the machine starts the pairing.
+                // Machine.OnTouch does nothing by design; the machine's button starts the pairing.
                 Machine m = Touchable.Owner<Machine>(go);
                 m.OnTouch(touch);
-                m.BeginMatching();
                 break;
             case TouchableTypes.Gift:
                 Touchable.Owner<Giftbox>(go).Touched();
