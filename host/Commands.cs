@@ -184,12 +184,14 @@ NAME#N             in place of NAME: the N-th object of that name, from 0 (copie
             on = on.transform.parent?.gameObject;
         }
         // pointerId 0: the first finger (each press is a touch too).
-        PointerEventData e = new PointerEventData(null) { pressPosition = from };
+        PointerEventData e = new PointerEventData(null) { pressPosition = from, position = from };
         bool dragging = false;
         Press(from, TouchPhase.Began, true);
         for (int i = 1; i <= steps; i++)
         {
+            Vector2 last = e.position;
             e.position = Vector3.Lerp(from, to, i / (float)steps);
+            e.delta = e.position - last;
             Press(e.position, TouchPhase.Moved, true);
             if (on != null && !dragging && Vector2.Distance(e.position, from) >= DragThreshold)
             {

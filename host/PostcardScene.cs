@@ -52,7 +52,8 @@ public static class PostcardScene
         Transform c = canvas.transform;
         pc.goStickers = global::Build.UI<RectTransform>("StickerPanel", c, 0, -280).gameObject;
         pc.scrollRect = global::Build.UI<ScrollRect>("StickerScroll", pc.goStickers.transform);
-        pc.stickers = global::Build.UI<RectTransform>("Stickers", pc.scrollRect.transform);
+        pc.stickers = pc.scrollRect.content = global::Build.UI<RectTransform>("Stickers", pc.scrollRect.transform);
+        pc.scrollRect.vertical = false;
         global::Build.Button("ScrollLeft", pc.goStickers.transform, pc.ScrollLeft).transform.localPosition = new Vector3(-580, 0);
         global::Build.Button("ScrollRight", pc.goStickers.transform, pc.ScrollRight).transform.localPosition = new Vector3(580, 0);
 
@@ -91,7 +92,7 @@ public static partial class Commands
         {
             s.AppendLine("stickers (Sticker(Clone)#N): " + string.Join(" ", p.stickerButtons.Select(b => b.index + (p.stickerLocks[b.index] ? " locked" : " free"))));
             s.AppendLine("stamps held (baked into the card on release): " + Engine.Objects().Count(g => g.activeInHierarchy && g.GetComponent<PostcardStamp>() != null)
-                + "; scroll " + (p.scrollRect.enabled ? "on" : "off") + ", velocity " + p.scrollRect.velocity.x);
+                + "; scroll " + (p.scrollRect.enabled ? "on" : "off") + ", velocity " + p.scrollRect.velocity.x + ", list at x " + p.stickers.localPosition.x.ToString("0"));
             s.AppendLine("pets: " + string.Join(", ", p.btnsPets.Select(b => b.name + (b.interactable ? " choosable" : " not grown")
                 + (b.image.sprite == b.GetComponent<PostcardRecipient>().spriteAdult ? " (adult)" : ""))));
         }

@@ -50,7 +50,7 @@ public static partial class RoomScene
         w.paintings = new Transform[4];
         for (int i = 0; i < 4; i++)
         {
-            Painting p = B.Add<Painting>("Painting" + i, room, i * 4 - 6, 3.4f, 6);
+            Painting p = B.Add<Painting>("Painting" + i, room, 12 + i * 3, 3.4f, 6);
             p.pictureIndex = i;
             p.scale = 1;
             p.rend = B.Add<MeshRenderer>("Picture", p.transform);
@@ -216,6 +216,9 @@ public static partial class Commands
         Helpers(s, w);
         s.AppendLine("gifts: " + List(w.listGifts.list, g => (GiftboxType)g.type + " at " + g.x.ToString("0.0"))
             + "; shelf items shown: " + List(ItemsDisplay.instance.gameObjects.Where(g => g.activeSelf), g => g.name));
+        Texture card = w.matPostcard.mainTexture;
+        s.AppendLine("paintings: " + List(w.paintings.Where(p => p != null), p => p.name + " " + p.GetComponent<Painting>().rend.material.mainTexture?.width)
+            + "; postcard " + (card == null ? "none" : card.width + "x" + card.height));
         s.AppendLine("trash: " + List(w.listTrash.list, t => (TrashType)t.type + " at " + t.x.ToString("0.0")));
         s.AppendLine("toys: " + List(w.toys, t => t.name.Replace("(Clone)", "")) + "; beds " + w.beds.Count);
         s.AppendLine("machine: " + (w.machine == null ? "none" : w.machine.working ? "working" : w.machine.result.ToString()));

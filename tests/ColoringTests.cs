@@ -99,5 +99,11 @@ public class ColoringTests
         TestGame.Do("run 0.5");
         Assert.Equal(2, AdServices.state);
         Assert.Equal(1, Engine.Scene);
+
+        // The room hangs it: the painting loads the file, the room widens to it, the camera goes there.
+        World w = World.instance;
+        Assert.Equal(64, w.paintings[1].GetComponent<Painting>().rend.material.mainTexture.width);
+        Assert.Equal(18, w.roomWidthRight);
+        Assert.Equal(18 - 4.5f * 1280 / 720, w.gameCamera.transform.position.x, 3);
     }
 }

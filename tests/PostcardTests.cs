@@ -38,8 +38,9 @@ public class PostcardTests
         e.callback.AddListener(d => held.AddRange(Stamps().Select(g => g.transform.position)));
         Commands.Find("Sticker(Clone)#0").GetComponent<EventTrigger>().triggers.Add(e);
 
+        // The scroll button sends the list gliding left.
         TestGame.Do("click ScrollRight");
-        Assert.Equal(-1000, pc.scrollRect.velocity.x);
+        Assert.True(pc.stickers.localPosition.x < -300);
         TestGame.Do("drag Sticker(Clone)#0 640 600");
         Assert.True(held.Count > 20);
         Assert.True(held.Last().y > held[0].y + 3);
@@ -49,11 +50,12 @@ public class PostcardTests
         Assert.True(pc.scrollRect.enabled);
         Assert.Equal(0, pc.scrollRect.velocity.x);
 
+        // A sideways drag makes no stamp: the list follows the finger.
         held.Clear();
-        TestGame.Do("click ScrollLeft");
+        float x = pc.stickers.localPosition.x;
         TestGame.Do("drag Sticker(Clone)#0 1000 80");
         Assert.Empty(held);
-        Assert.Equal(1000, pc.scrollRect.velocity.x);
+        Assert.True(pc.stickers.localPosition.x > x + 300);
     }
 
     static IEnumerable<GameObject> Stamps() => Engine.Objects().Where(g => g.activeInHierarchy && g.GetComponent<PostcardStamp>());

@@ -17,7 +17,7 @@ namespace UnityEngine.EventSystems
     public class PointerEventData : BaseEventData
     {
         public int pointerId;
-        public Vector2 position, pressPosition;
+        public Vector2 position, pressPosition, delta;
 
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
     }

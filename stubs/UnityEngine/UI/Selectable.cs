@@ -65,11 +65,35 @@ namespace UnityEngine.UI
     {
         public Vector2 normalizedPosition;
         public Vector2 velocity;
+        // The content moves with a drag and glides by its velocity, slowing as Unity's does.
+        public RectTransform content;
+        public bool horizontal = true, vertical = true;
+        public float decelerationRate = 0.135f;
 
         public void StopMovement() { velocity = Vector2.zero; }
 
+        void Move(Vector2 d)
+        {
+            if (content != null)
+                content.anchoredPosition += new Vector2(horizontal ? d.x : 0f, vertical ? d.y : 0f);
+        }
+
+        void LateUpdate()
+        {
+            if (velocity.x == 0f && velocity.y == 0f)
+                return;
+            Move(velocity * Time.deltaTime);
+            velocity *= (float)System.Math.Pow(decelerationRate, Time.deltaTime);
+            if (velocity.magnitude < 1f)
+                velocity = Vector2.zero;
+        }
+
         public virtual void OnBeginDrag(PointerEventData eventData) { }
-        public virtual void OnDrag(PointerEventData eventData) { }
+        public virtual void OnDrag(PointerEventData eventData)
+        {
+            if (enabled)
+                Move(eventData.delta);
+        }
         public virtual void OnEndDrag(PointerEventData eventData) { }
         public virtual void OnScroll(PointerEventData data) { }
     }
