@@ -44,7 +44,9 @@ public static partial class RoomScene
         shelf.gameObjects = new GameObject[World.toyCount];
         for (int i = 0; i < World.toyCount; i++)
         {
+            // Hidden until won: DisplayItems shows the unlocked ones on entering the room.
             shelf.gameObjects[i] = B.Obj("ShelfItem" + i, shelf.transform, i - 7.5f);
+            shelf.gameObjects[i].SetActive(false);
         }
         // Coloring pictures Picture0..3 hang here; the return from coloring puts prefabFXStars on one.
         w.paintings = new Transform[4];

@@ -29,6 +29,8 @@ public class BedBehaviour : MonoBehaviour
         sleepers[seat] = animal;
         animal.enabled = false;
         animal.myCollider.enabled = false;
+        // A pet dropped over a sleeper lands in the bed, not on the sleeper.
+        animal.touchableCollider.enabled = false;
         animal.rb.isKinematic = true;
         animal.transform.SetParent(timer.transform.parent, true);
         animal.transform.position = timer.transform.parent.position;
@@ -60,6 +62,7 @@ public class BedBehaviour : MonoBehaviour
             pos.y = World.instance.GetYFromZ(pos.z);
             t.position = pos;
             a.enabled = true;
+            a.touchableCollider.enabled = true;
             a.SetState(AnimalState.Walking);
             World.coinsBar.AddCoins(World.instance.coinsAfterSleep[a.animalData.id], pos);
             SoundController.instance.PlaySound(Sounds.CoinPickUp, 1, true, pos.x);

@@ -10,13 +10,14 @@ public class ShopController : MonoBehaviour
     public NewItemNotification newItemNotification;
 
     /// <summary>
-    /// Shows the notification for the first egg not yet owned that the coins pay for; else hides it.
+    /// Shows the notification for the first egg for sale that the coins pay for; else hides it.
     /// </summary>
     public void CanPurchaseNewEgg()
     {
         foreach (ShopItemData d in World.instance.selectedShopItems)
         {
-            if (d.spawnData.spawnType == SpawnType.Animal && d.canPurchase && !d.owned && World.coinsBar.value >= d.price)
+            if (d.spawnData.spawnType == SpawnType.Animal && d.canPurchase && !d.owned && !World.instance.AnimalExists(d.spawnData.animalType)
+                && World.coinsBar.value >= d.price)
             {
                 newItemNotification.Show(NotificationType.NewItem, d.egg);
                 return;
@@ -37,6 +38,11 @@ public class ShopController : MonoBehaviour
         ShopItemData[] items = World.instance.selectedShopItems;
         for (int i = 0; i < items.Length; i++)
         {
+            // An egg is for sale while its species is not in the room; the item then shows the pet.
+            if (items[i].spawnData.spawnType == SpawnType.Animal)
+            {
+                items[i].canPurchase = !World.instance.AnimalExists(items[i].spawnData.animalType);
+            }
             items[i].InitShopButton();
             items[i].priceButton.GetComponent<CanvasGroup>().interactable = coins >= items[i].price;
             if (items[i].owned)

@@ -32,6 +32,19 @@ public class ShopTests
     }
 
     [Fact]
+    public void AnEggOfASpeciesAlreadyInTheRoomIsNotForSale()
+    {
+        World w = TestGame.EnterRoom();
+        World.coinsBar.AddCoins(100, Vector3.zero);
+        // A dog egg that came another way (the machine, the free-spawn list).
+        w.SpawnObject(w.shopItems[0].spawnData);
+        TestGame.Do("click Shop");
+        Assert.Equal("DogEgg is not clickable now", TestGame.Do("click DogEgg"));
+        Assert.Equal(100, World.coinsBar.value);
+        Assert.False(w.shopItems[0].owned);
+    }
+
+    [Fact]
     public void ShortCoinsRefuseThePurchase()
     {
         World w = TestGame.EnterRoom();
