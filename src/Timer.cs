@@ -12,9 +12,6 @@ public class Timer : MonoBehaviour
     public DateTime targetTime;
     public int skipMinutes;
     public Text text;
-    // Optional bar, scaled along x from 0 to 1 as the time runs out.
-    public Transform fill;
-    DateTime startTime;
 
     /// <summary>
     /// Starts a new countdown of span and saves its start under key.
@@ -25,20 +22,15 @@ public class Timer : MonoBehaviour
     }
 
     /// <summary>
-    /// loaded: targetTime comes from a save, so the start saved under key is read back instead of
-    /// saving now as the start.
+    /// loaded: targetTime comes from a save, whose start is already saved under key; otherwise
+    /// now is saved as the start.
     /// </summary>
     public void SetTime(DateTime target, bool loaded, string key)
     {
         targetTime = target;
-        if (loaded)
+        if (!loaded)
         {
-            startTime = DateTime.Parse(SavedData.GetString(key, DateTime.Now.ToString()));
-        }
-        else
-        {
-            startTime = DateTime.Now;
-            SavedData.SetString(key, startTime.ToString());
+            SavedData.SetString(key, DateTime.Now.ToString());
         }
     }
 
@@ -82,12 +74,6 @@ public class Timer : MonoBehaviour
         if (text != null)
         {
             text.text = TimeLeftText();
-        }
-        if (fill != null)
-        {
-            double total = (targetTime.AddMinutes(-skipMinutes) - startTime).TotalSeconds;
-            float done = total > 0 ? 1 - (float)(TimeLeft().TotalSeconds / total) : 1;
-            fill.localScale = new Vector3(done, 1, 1);
         }
     }
 }
