@@ -16,14 +16,19 @@ public class ShopController : MonoBehaviour
     {
         foreach (ShopItemData d in World.instance.selectedShopItems)
         {
-            if (d.spawnData.spawnType == SpawnType.Animal && d.canPurchase && !d.owned && !World.instance.AnimalExists(d.spawnData.animalType)
-                && World.coinsBar.value >= d.price)
+            if (d.spawnData.spawnType == SpawnType.Animal && EggForSale(d) && !d.owned && World.coinsBar.value >= d.price)
             {
                 newItemNotification.Show(NotificationType.NewItem, d.egg);
                 return;
             }
         }
         newItemNotification.Hide();
+    }
+
+    // An egg is for sale while its species is not in the room; the item then shows the pet.
+    static bool EggForSale(ShopItemData egg)
+    {
+        return !World.instance.AnimalExists(egg.spawnData.animalType);
     }
 
     /// <summary>
@@ -38,10 +43,9 @@ public class ShopController : MonoBehaviour
         ShopItemData[] items = World.instance.selectedShopItems;
         for (int i = 0; i < items.Length; i++)
         {
-            // An egg is for sale while its species is not in the room; the item then shows the pet.
             if (items[i].spawnData.spawnType == SpawnType.Animal)
             {
-                items[i].canPurchase = !World.instance.AnimalExists(items[i].spawnData.animalType);
+                items[i].canPurchase = EggForSale(items[i]);
             }
             items[i].InitShopButton();
             items[i].priceButton.GetComponent<CanvasGroup>().interactable = coins >= items[i].price;
