@@ -40,17 +40,13 @@ public static partial class RoomScene
         m.animalBaby = b;
         m.gameObject.AddComponent<Touchable>().type = TouchableTypes.MindBubble;
 
-        b.tapHint = B.Add<Hint>("TapHint", go.transform, 0, 1);
-        b.tapHint.animationClip = B.AnimClip("hint_tap", 1);
-        b.tapHint.animator = b.tapHint.gameObject.AddComponent<Animator>();
-        b.tapHint.animator.clips.Add(b.tapHint.animationClip);
+        b.tapHint = TapHint("TapHint", go.transform, 1);
         b.FXStarExplosion = B.Add<ParticleSystem>("StarExplosion", go.transform);
         b.prefabFXEgg = B.Obj("FXEgg", prefabs);
         world.prefabAnimalBaby = go;
 
         // Tapping an egg that still counts down: an ad takes 20 minutes off its time.
-        PopupController p = B.UI<PopupController>("SpeedUpPopup", prefabs);
-        p.popupType = Popups.AdSkipEggHatching;
+        PopupController p = Popup("SpeedUpPopup", prefabs, Popups.AdSkipEggHatching);
         p.speedUp = B.UI<SpeedUpTimer>("SpeedUpTimer", p.transform);
         p.speedUp.text = B.Text("SpeedUpTime", p.speedUp.transform);
         B.Button("SpeedUpAd", p.transform, p.ButtonPress);
@@ -74,6 +70,15 @@ public static partial class RoomScene
     static Sprite[] Icons<T>()
     {
         return Enum.GetNames(typeof(T)).Select(n => { Sprite s = B.Sprite(); s.name = n; return s; }).ToArray();
+    }
+
+    /// <summary>A tap hint whose animator plays its clip.</summary>
+    static Hint TapHint(string name, Transform parent, float y)
+    {
+        Hint h = B.Add<Hint>(name, parent, 0, y);
+        h.animationClip = B.AnimClip("hint_tap", 1);
+        h.animator = Animator(h.transform, new[] { h.animationClip });
+        return h;
     }
 
     static SkeletonAnimation Spine(string name, Transform parent, params AnimationReferenceAsset[] anims)

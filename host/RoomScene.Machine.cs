@@ -54,10 +54,7 @@ public static partial class RoomScene
         m.transformClouds = B.Obj("Clouds", go.transform, 0, 3).transform;
         m.timer = B.Add<Timer>("MachineTimer", go.transform, 0, 3.5f);
         m.timer.text = B.Text("MachineTimeLeft", m.timer.transform);
-        m.tapHint = B.Add<Hint>("MachineTapHint", go.transform, 0, 0.5f);
-        m.tapHint.animationClip = B.AnimClip("hint_tap", 1);
-        m.tapHint.animator = m.tapHint.gameObject.AddComponent<Animator>();
-        m.tapHint.animator.clips.Add(m.tapHint.animationClip);
+        m.tapHint = TapHint("MachineTapHint", go.transform, 0.5f);
         m.machineIdle = B.Anim("machine_idle");
         m.machineIdleQuestionMark = B.Anim("machine_idle_question");
         m.machineCorrect = B.Anim("machine_correct");

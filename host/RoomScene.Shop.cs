@@ -16,8 +16,7 @@ public static partial class RoomScene
     {
         World w = world;
         w.uiShopButton = Animated(B.Button("Shop", uiNoDecorate, w.Shop)).transform;
-        PopupController shop = B.UI<PopupController>("ShopUI", canvas);
-        shop.popupType = Popups.Shop;
+        PopupController shop = Popup("ShopUI", canvas, Popups.Shop);
         w.uiShop = shop.gameObject;
         B.Button("CloseShop", shop.transform, shop.Close);
         w.textShopCoins = B.Text("ShopCoins", shop.transform);
@@ -80,8 +79,7 @@ public static partial class RoomScene
         }
         w.prefabGiftCoins = gift;
 
-        PopupController bonus = B.UI<PopupController>("BonusCoins", prefabs);
-        bonus.popupType = Popups.BonusCoins;
+        PopupController bonus = Popup("BonusCoins", prefabs, Popups.BonusCoins);
         B.Text("Amount", B.UI<RectTransform>("Panel", bonus.transform));
         B.Button("TakeCoins", bonus.transform, bonus.ButtonPress);
         w.prefabsPopup[(int)Popups.BonusCoins] = bonus.gameObject;

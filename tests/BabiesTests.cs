@@ -32,8 +32,7 @@ public class BabiesTests
         SavedData.SetString("Egg0", DateTime.Now.AddSeconds(50).ToString());
         SavedData.SetInt("EggSkipMinutes0", 1);
 
-        TestGame.Relaunch(1);
-        TestGame.Do("click Play");
+        TestGame.EnterRoom(true);
         AnimalBabyBehaviour egg = World.instance.babyAnimals[0];
         Assert.True(egg.timer.IsDone());
         Assert.Equal(HintState.Enable, egg.tapHint.state);
@@ -91,8 +90,7 @@ public class BabiesTests
         Egg(3);
         TestGame.Do("drag 1060 90 Baby(Clone)");
         Engine.Run(9);
-        TestGame.Relaunch(1);
-        TestGame.Do("click Play");
+        TestGame.EnterRoom(true);
         World w = World.instance;
         Assert.False(w.uiGames.activeSelf);
         Assert.Equal("GrowUp", Icon(w.babyAnimals[0]));

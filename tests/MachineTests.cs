@@ -14,8 +14,7 @@ public class MachineTests
         SavedData.SetInt("dog", (int)AnimalLifeTypes.Adult);
         SavedData.SetInt("dogNumber", 1);
         SavedData.SetInt("AnimalId", 2);
-        TestGame.Relaunch(1);
-        TestGame.Do("click Play");
+        TestGame.EnterRoom(true);
         World w = World.instance;
         w.animals[0].transform.position = new Vector3(-4, 0, 0);
         w.animals[1].transform.position = new Vector3(4, 0, 0);
@@ -42,8 +41,7 @@ public class MachineTests
         Assert.Equal((byte)GiftboxType.MatchingMachine, Assert.Single(w.listGifts.list).type);
         TestGame.Do("tap Gift(Clone)");
         Assert.NotNull(w.machine);
-        TestGame.Relaunch(1);
-        TestGame.Do("click Play");
+        TestGame.EnterRoom(true);
         Assert.NotNull(World.instance.machine);
         Assert.Empty(World.instance.listGifts.list);
     }
@@ -80,8 +78,7 @@ public class MachineTests
         Room();
         Paired();
         TestGame.Do("click MachineButton");
-        TestGame.Relaunch(1);
-        TestGame.Do("click Play");
+        TestGame.EnterRoom(true);
         World w = World.instance;
         Assert.True(w.machine.working);
         Assert.All(w.animals, a => Assert.Equal(AnimalState.InPod, a.state));

@@ -14,8 +14,7 @@ public class PetsTests
             SavedData.SetInt(kinds[i].ToString(), (int)AnimalLifeTypes.Adult);
             SavedData.SetInt(kinds[i] + "Number", i);
         }
-        TestGame.Relaunch(1);
-        TestGame.Do("click Play");
+        TestGame.EnterRoom(true);
         return World.instance;
     }
 

@@ -23,8 +23,7 @@ public class ShopTests
         // The bunny egg (60) is still affordable: the notification shows.
         Assert.Equal(NotificationState.Enabled, w.shopController.newItemNotification.state);
 
-        TestGame.Relaunch(1);
-        TestGame.Do("click Play");
+        TestGame.EnterRoom(true);
         w = World.instance;
         Assert.True(w.shopItems[0].owned);
         Assert.False(w.shopItems[0].priceButton.gameObject.activeSelf);
@@ -78,8 +77,7 @@ public class ShopTests
         TestGame.Do("tap Gift(Clone)");
         Assert.True(ItemsDisplay.instance.gameObjects[0].activeSelf);
 
-        TestGame.Relaunch(1);
-        TestGame.Do("click Play");
+        TestGame.EnterRoom(true);
         Assert.Empty(World.instance.listGifts.list);
         Assert.Null(Engine.Objects().FirstOrDefault(g => g.name == "Gift(Clone)"));
     }

@@ -15,8 +15,7 @@ public class ToysTests
         SavedData.SetInt("dog", 2);
         SavedData.SetInt("dogNumber", 1);
         SavedData.SetInt("Coins", 500);
-        TestGame.Relaunch(1);
-        TestGame.Do("click Play");
+        TestGame.EnterRoom(true);
         TestGame.Do("click Shop");
         TestGame.Do("click " + item);
         Assert.True(World.instance.decorateMode);
@@ -174,8 +173,7 @@ public class ToysTests
         Assert.True(at == w.toys[0].transform.position);
         Engine.Run(1);
 
-        TestGame.Relaunch(1);
-        TestGame.Do("click Play");
+        TestGame.EnterRoom(true);
         Vector3 loaded = World.instance.toys[0].transform.position;
         Assert.Equal(at.x, loaded.x, 1);
         Assert.Equal(at.z, loaded.z, 1);
