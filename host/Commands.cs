@@ -67,7 +67,8 @@ NAME#N             in place of NAME: the N-th object of that name, from 0 (copie
                     frames = Drag(from, Point(a, a.Length == 5 || (a.Length == 4 && Find(a[1]) == null) ? 3 : 2), Find(a[1]));
                     break;
                 case "click":
-                    Button b = Find(a[1]).GetComponent<Button>();
+                    // A hidden button may share its name with a prefab: the button is the one meant.
+                    Button b = Find(a[1]).GetComponent<Button>() ?? Engine.Objects().Select(g => g.name == a[1] ? g.GetComponent<Button>() : null).First(x => x != null);
                     if (!b.gameObject.activeInHierarchy || !b.interactable)
                     {
                         return a[1] + " is not clickable now";

@@ -31,6 +31,13 @@ public class ShopController : MonoBehaviour
         return !World.instance.AnimalExists(egg.spawnData.animalType);
     }
 
+    // Only one machine may stand in the room: it is for sale while none does and no gift holds one.
+    static bool MachineForSale()
+    {
+        return World.instance.machine == null
+            && !World.instance.listGifts.list.Exists(g => g.type == (byte)GiftboxType.MatchingMachine);
+    }
+
     /// <summary>
     /// Inits every item's button; a price the coins do not cover leaves its button's group not
     /// interactable (UIClickDisabled answers a press). Owned items are saved as "Shop" + item,
@@ -46,6 +53,11 @@ public class ShopController : MonoBehaviour
             if (items[i].spawnData.spawnType == SpawnType.Animal)
             {
                 items[i].canPurchase = EggForSale(items[i]);
+            }
+            else if (items[i].spawnData.spawnType == SpawnType.MatchingMachine)
+            {
+                // The machine bought here keeps the owned look: no price, full alpha.
+                items[i].canPurchase = items[i].owned || MachineForSale();
             }
             items[i].InitShopButton();
             items[i].priceButton.GetComponent<CanvasGroup>().interactable = coins >= items[i].price;

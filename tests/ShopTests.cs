@@ -60,6 +60,24 @@ public class ShopTests
     }
 
     [Fact]
+    public void TheMachineIsNotSoldWhileItsGiftWaitsOrOneStandsInTheRoom()
+    {
+        World w = TestGame.EnterRoom();
+        World.coinsBar.AddCoins(200, Vector3.zero);
+        w.CreateGift(GiftboxType.MatchingMachine, true, new Vector3(4, 0, 0));
+        Engine.Run(1);
+        TestGame.Do("click Shop");
+        Assert.Equal("Machine is not clickable now", TestGame.Do("click Machine"));
+        TestGame.Do("click CloseShop");
+
+        TestGame.Do("tap Gift(Clone)");
+        TestGame.Do("click Shop");
+        Assert.Equal("Machine is not clickable now", TestGame.Do("click Machine"));
+        Assert.Equal(200, World.coinsBar.value);
+        Assert.Single(Engine.Objects(), g => g.name == "Machine(Clone)");
+    }
+
+    [Fact]
     public void GiftsPayBonusCoinsOrShowTheShelfItemAndAreGoneOnceTaken()
     {
         World w = TestGame.EnterRoom();
