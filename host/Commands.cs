@@ -68,7 +68,7 @@ NAME#N             in place of NAME: the N-th object of that name, from 0 (copie
                     break;
                 case "click":
                     // A hidden button may share its name with a prefab: the button is the one meant.
-                    Button b = Find(a[1]).GetComponent<Button>() ?? Engine.Objects().Select(g => g.name == a[1] ? g.GetComponent<Button>() : null).First(x => x != null);
+                    Button b = Find(a[1]).GetComponent<Button>() ?? Engine.Objects().Select(g => g.name == a[1] ? g.GetComponent<Button>() : null).FirstOrDefault(x => x != null);
                     if (!b.gameObject.activeInHierarchy || !b.interactable)
                     {
                         return a[1] + " is not clickable now";
