@@ -13,9 +13,9 @@ public class BasketballAnimalShadow : MonoBehaviour
     }
     private void Update()
     {
-        // At 0.4 units above the shadow relDist is 2, scaling the shadow to 13/15 of its size;
+        // At 1.6 units above the shadow relDist is 2, scaling the shadow to 13/15 of its size;
         // going high enough can make the scale negative.
-        float relDist = 1 - (transformToFollow.localPosition.y - (transform.localPosition.y + 0.6f));
+        float relDist = 1 + (transformToFollow.localPosition.y - (transform.localPosition.y + 0.6f));
         transform.localPosition = new Vector3(transformToFollow.localPosition.x, transform.localPosition.y, transformToFollow.localPosition.z);
         transform.localScale =  initialScale - initialScale * ( relDist / 15f );
     }

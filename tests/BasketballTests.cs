@@ -73,4 +73,16 @@ public class BasketballTests
         Assert.Equal("ok", TestGame.Do("click Back"));
         Assert.Equal(1, Engine.Scene);
     }
+
+    [Fact]
+    public void TheShadowShrinksAsThePetRisesInFlight()
+    {
+        Game();
+        TestGame.Do("tap 900 500");
+        BasketballAnimal cat = Pet("cat");
+        Transform shadow = cat.shadow.transform;
+        float low = shadow.localScale.x;
+        TestGame.Do("move cat " + cat.transform.position.x + " " + (cat.transform.position.y + 3));
+        Assert.True(shadow.localScale.x < low);
+    }
 }
