@@ -66,7 +66,7 @@ public class Machine : MonoBehaviour
 			working = true;
 
 			// FindAnimalByID may return null if a creature is gone; that pod then stays empty, and
-			// Update only counts down while both pods are full.
+			// Update cancels a run whose pods are not both full.
 			animal1 = World.instance.FindAnimalByID(SavedData.GetInt("MatchingAnimal1", 0));
 			animal2 = World.instance.FindAnimalByID(SavedData.GetInt("MatchingAnimal2", 0));
 
@@ -375,6 +375,13 @@ public class Machine : MonoBehaviour
 
 				matchingHint.TryShowHint();
 			}
+		}
+		else if (working)
+		{
+			// A pod emptied during the run: it is cancelled, so the machine can be used again.
+			working = false;
+			workingTimer = 0;
+			SavedData.SetInt("MatchingMachineActive", 0);
 		}
 	}
 }

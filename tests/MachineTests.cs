@@ -108,4 +108,22 @@ public class MachineTests
         Engine.Run(10);
         Assert.Equal(PopupState.Inactive, h.state);
     }
+
+    [Fact]
+    public void APetTakenOutOfItsPodDuringAPairingAfterARestartFreesTheMachine()
+    {
+        Room();
+        Paired();
+        TestGame.Do("click MachineButton");
+        TestGame.EnterRoom(true);
+        World w = World.instance;
+        TestGame.Do("drag Pet(Clone)#0 200 300");
+        Assert.False(w.machine.working);
+        Assert.Equal(0, SavedData.GetInt("MatchingMachineActive", 1));
+        w.animals[0].transform.position = new Vector3(-4, 0, 0);
+        TestGame.Do("drag Pet(Clone)#0 pod1_snap");
+        TestGame.Do("click MachineButton");
+        Engine.Run(2);
+        Assert.Equal(AnimalTypes.bunny, Assert.Single(w.babyAnimals).animalData.type);
+    }
 }
