@@ -61,9 +61,8 @@ public class RandomItemShake : MonoBehaviour {
         }
 
         Vector3 pos = objList[itemIndex].localPosition;
-        // The sine swing sets x directly around zero rather than around beginPos, e.g. amount 1
-        // moves x between -1 and 1.
-        pos.x = Mathf.Sin(Time.time * speed) * amount;
+        // The sine swing moves x around beginPos, e.g. amount 1 moves x up to 1 either way.
+        pos.x = beginPos[itemIndex].x + Mathf.Sin(Time.time * speed) * amount;
         objList[itemIndex].localPosition = pos;
 
     }

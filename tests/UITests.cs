@@ -73,4 +73,17 @@ public class UITests
         Assert.True(World.instance.uiShop.activeSelf);
         Assert.False(World.instance.uiShop.GetComponent<RandomItemShake>().enabled);
     }
+
+    [Fact]
+    public void AShakingShopItemSwingsAboutItsOwnPlace()
+    {
+        World w = TestGame.EnterRoom();
+        RandomItemShake shake = w.uiShop.GetComponent<RandomItemShake>();
+        foreach (RectTransform r in shake.objList)
+        {
+            r.localPosition = new Vector3(100, r.localPosition.y, 0);
+        }
+        TestGame.Do("click Shop");
+        Assert.All(shake.objList, r => Assert.InRange(r.localPosition.x, 100 - shake.amount, 100 + shake.amount));
+    }
 }
