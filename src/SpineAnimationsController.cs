@@ -45,8 +45,7 @@ public class SpineAnimationsController{
 		SpineTrack sTrack;
 		if (!tracks.TryGetValue(ind, out sTrack)){
 			sTrack = new SpineTrack (ind);
-			// The empty animation goes to track 0 regardless of ind.
-			sTrack.setAnimation (skeletonAnimation.AnimationState.AddEmptyAnimation (0, 0, 0));
+			sTrack.setAnimation (skeletonAnimation.AnimationState.AddEmptyAnimation (ind, 0, 0));
 			tracks.Add (ind,sTrack);
 
 			return sTrack;

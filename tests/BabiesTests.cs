@@ -100,4 +100,13 @@ public class BabiesTests
         Assert.Equal(new[] { GiftboxType.ItemLevel, GiftboxType.ItemLevel, GiftboxType.Coins }, w.listGifts.list.Select(g => (GiftboxType)g.type));
         Assert.True(w.uiGames.activeSelf);
     }
+
+    [Fact]
+    public void ADoneEggWobblesOverItsIdleWhichGoesOn()
+    {
+        AnimalBabyBehaviour egg = Egg(0);
+        Spine.AnimationState s = egg.eggSpine.AnimationState;
+        Assert.Equal("egg_hatch", s.GetCurrent(1).Animation.Name);
+        Assert.Equal("egg_idle", s.GetCurrent(0).Animation.Name);
+    }
 }
