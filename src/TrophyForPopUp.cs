@@ -34,6 +34,7 @@ public class TrophyForPopUp : MonoBehaviour
 		    // Level is 1-based, so level 1 shows sprite 0.
 		    trophy.sprite = this.trophies[currentTrophie - 1];
 		    trophy.SetNativeSize();
+		    trophy.gameObject.SetActive(true);
 	    }
 
 	    // Reaching 7 marks collection complete, so the seventh trophy shows once and later pop-ups

@@ -146,4 +146,17 @@ public class MenusTests
         TestGame.Do("click ShopFake");
         Assert.False(w.uiShopFake.activeSelf);
     }
+
+    [Fact]
+    public void AFirstTrophyShowsInTheGamesListThatHidItAtLevelZero()
+    {
+        World w = Room(("GamesUnlocked", 1));
+        TestGame.Do("click Games");
+        TrophyForPopUp popup = w.uiGamesList.GetComponentInChildren<TrophyForPopUp>(true);
+        Assert.False(popup.trophy.gameObject.activeSelf);
+        TestGame.Do("click CloseGames");
+        SavedData.SetInt("trophieLevel", 1);
+        TestGame.Do("click Games");
+        Assert.True(popup.trophy.gameObject.activeSelf);
+    }
 }
