@@ -24,12 +24,12 @@ public class JumperGameOverV2 : MonoBehaviour
         int gameScore = JumperControllerV2.instance.gridTotalIndex - 7;
         textScore.text = gameScore.ToString();
 
-        textBestScore.text = "Best: " + SavedData.GetInt("JumperHighscoreV2", 0);
+        textBestScore.text = "Best: " + Mathf.Max(gameScore, SavedData.GetInt("JumperHighscoreV2", 0));
 
         giftGO.SetActive(JumperControllerV2.instance.giftCollected);
         purpleLight.gameObject.SetActive(JumperControllerV2.instance.giftCollected);
 
-        // The best score text is set before this save, so a new record shows the old best.
+        // The best score text already counts a new record that this saves.
         if (gameScore > SavedData.GetInt("JumperHighscoreV2", 0))
         {
             SavedData.SetInt("JumperHighscoreV2", gameScore);
@@ -52,7 +52,6 @@ public class JumperGameOverV2 : MonoBehaviour
 
     public void Retry()
     {
-        AdServices.ShowAd("forced");
         JumperControllerV2.instance.retry = true;
         Destroy(gameObject);
     }

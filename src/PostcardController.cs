@@ -61,9 +61,8 @@ public class PostcardController : MonoBehaviour
         SoundController.instance.PlaySound(Sounds.ButtonClick);
         goBack = true;
 
-        // goBack starts the fade-out; Update loads scene 1 once the ad is finished or cannot be
-        // shown.
-        CalneNor.AdServices.ShowAd("forced");
+        // goBack starts the fade-out; Update then shows the forced ad and loads scene 1 once the ad
+        // is finished or cannot be shown.
     }
 
     public void ScrollRight()
@@ -90,8 +89,6 @@ public class PostcardController : MonoBehaviour
         SoundController.instance.PlaySound(Sounds.ButtonClick);
         save.shouldRender = true;
         goBack = true;
-
-        CalneNor.AdServices.ShowAd("forced");
     }
 
     public void SendTo(int index)

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -85,5 +86,19 @@ public class PostcardTests
         Texture2D card = new Texture2D(2, 2);
         Assert.True(card.LoadImage(File.ReadAllBytes(Path.Combine(TestGame.DataPath, "Postcard.png"))));
         Assert.Equal(64, card.width);
+    }
+
+    [Fact]
+    public void BackFadesOutThenShowsOneForcedAdAndReturnsToTheRoom()
+    {
+        TestGame.EnterGame(5);
+        TextWriter console = Console.Out;
+        StringWriter log = new StringWriter();
+        Console.SetOut(log);
+        TestGame.Do("click Back");
+        TestGame.Do("run 1");
+        Console.SetOut(console);
+        Assert.Single(log.ToString().Split('\n'), l => l.Trim() == "Ad forced");
+        Assert.Equal(1, Engine.Scene);
     }
 }
