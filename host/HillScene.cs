@@ -27,7 +27,6 @@ public static class HillScene
         p.jumpForce = new Vector2(0, 400);
         p.diveForce = new Vector2(0, -200);
 
-        // Created after the player: its Update runs later, so the score text shows the distance.
         // Chunks of 32 points 0.25 apart: new terrain is made 24 units ahead, shifted back by 8.
         MountainGenerator m = global::Build.Add<MountainGenerator>("Mountain");
         m.matMountain = new Material();

@@ -68,7 +68,7 @@ public class PlayerController : MonoBehaviour {
 			return;
 		}
 		else {
-			MountainGenerator.instance.textScore.text = MountainGenerator.instance.score.ToString("0");
+			MountainGenerator.instance.textScore.text = (Mathf.FloorToInt(bodyTransform.position.x) + MountainGenerator.instance.score).ToString();
 		}
 
 		Vector3 camPos = bodyTransform.position;

@@ -18,6 +18,9 @@ public class HillTests
         Assert.Equal(30 - m.score, player.position.x);
         Assert.Equal(player.position.x, m.player.bodyTransform.position.x);
         Assert.Equal("30", m.textScore.text);
+        // The player writes the score too; whichever runs last, the text shows the distance.
+        Engine.Send(player.gameObject, "Update", null);
+        Assert.Equal("30", m.textScore.text);
         // The far end, counted from the start, lies further on; the chunks' colliders reach it.
         Assert.True(m.pos.x + m.score > end);
         float far = Engine.Objects().Where(g => g.name == "Chunk").Max(g => g.GetComponent<EdgeCollider2D>().points.Max(q => q.x));
