@@ -512,6 +512,7 @@ public class JumperControllerV2 : MonoBehaviour
                 int height = animalY;
                 if (height < 0)
                     height += gridHeight;
+                height %= gridHeight;
                 // Landing on an empty cell ends the run, and the last frame's vertical speed
                 // carries on into the fall.
                 if (gridPlatforms[height][animalX] == null)

@@ -33,7 +33,7 @@ public class JumperPlatformV2 : MonoBehaviour
 
     void Update()
     {
-        if (isCollapsing && hasAnimal)
+        if (isCollapsing && hasAnimal && !broken)
         {
             collapseTime -= Time.deltaTime;
             for (int i = 0; i < brokenParts.Length; i++)
