@@ -28,12 +28,13 @@ public class AnalyticsWrapper : MonoBehaviour {
     }
 
     /// <summary>
-    /// Sends at most once per key, ever, by persisting a marker key.
+    /// Sends at most once per key, ever, by persisting a marker key; with no action the key is sent
+    /// as the action.
     /// </summary>
     public static void TrackEventOnce(string key, string action = null, string label = null, int value = Int32.MinValue) {
         string tracker_key = "tracked "+key;
         if (!SavedData.HasKey(tracker_key)) {
-            GoogleAnalytics.TrackEvent("First Time", action, label, value);
+            GoogleAnalytics.TrackEvent("First Time", action ?? key, label, value);
             SavedData.SetInt(tracker_key, 1);
         }
     }

@@ -13,6 +13,11 @@ public class MirrorTargetMovement : MonoBehaviour
 
     Vector3 m_lastTargetPosition;
 
+    void Start()
+    {
+        OnValidate();
+    }
+
     void OnValidate()
     {
         if( target )
