@@ -258,6 +258,8 @@ public class AnimalBabyBehaviour : MonoBehaviour
     /// </summary>
     public void ChangeStatus(AnimalBabyStatus _status)
     {
+        // A reload replays the saved status, which must not count its feed again.
+        bool replay = status == _status;
         status = _status;
         SavedData.SetInt("babyStatus" + animalData.id, (int)status);
         switch (status)
@@ -279,7 +281,8 @@ public class AnimalBabyBehaviour : MonoBehaviour
             case AnimalBabyStatus.Eat:
                 mindBubble.Show((int)MindBubbleType.Eating);
                 SoundController.instance.PlaySound(Sounds.BabyEating);
-                feedToGrowCounter++;
+                if (!replay)
+                    feedToGrowCounter++;
                 SavedData.SetInt("feedToGrowCounter"+animalData.id, feedToGrowCounter);
                 newbornAnimator.PlayAni(newbornEatAni, true);
                 eatState = AnimalBabyEatState.Eating;
@@ -447,7 +450,7 @@ public class AnimalBabyBehaviour : MonoBehaviour
         switch (type)
         {
             case AnimalLifeTypes.Egg:
-                if (timer.IsDone())
+                if (timer.IsDone() && timer.gameObject.activeSelf)
                 {
                     timer.Hide();
                     ChangeState(AnimalBabyState.CanGrow);

@@ -163,6 +163,7 @@ public class LerpPosition : MonoBehaviour
     // Use this for initialization
     void Start()
     {
+        startPos = obj.localPosition;
     }
 
     public void StartWithDelay(float _delay, LerpPositionState _nextLerpState)
@@ -339,9 +340,8 @@ public class LerpScale : MonoBehaviour
                 if (lerpTimer > lerpDuration * 2)
                 {
                     lerpTimer = defaultTimer;
-                    // Random factor in -0.2..0.2 makes the target small or negative, so this pulse
-                    // shrinks and can flip the object.
-                    endScale = new Vector3(startScale.x + scaleIncrease, startScale.y + scaleIncrease, startScale.z + scaleIncrease) * Random.Range(-0.2f, 0.2f);
+                    // A random factor of 0.8 to 1.2 varies each pulse's size.
+                    endScale = new Vector3(startScale.x + scaleIncrease, startScale.y + scaleIncrease, startScale.z + scaleIncrease) * Random.Range(0.8f, 1.2f);
                     lerpCounter++;
                 }
 

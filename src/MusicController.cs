@@ -29,7 +29,7 @@ public class MusicController : MonoBehaviour
 		if (instance != null)
 		{
 			instance.PlayMainSoundtrack();
-			Destroy(this);
+			Destroy(gameObject);
 			return;
 		}
 
@@ -48,7 +48,7 @@ public class MusicController : MonoBehaviour
 
 	public void PlayMainSoundtrack()
 	{
-		targetTrack = track;
+		targetTrack = Track.None;
 		sourceMusic.clip = tracks[0];
 		sourceMusic.Play();
 		nextSongTimer = UnityEngine.Random.Range(120f, 180f);

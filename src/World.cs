@@ -902,11 +902,9 @@ public class World : MonoBehaviour
             if (lifeType >= 0)
             {
                 Vector3 spawnPos = GetPosition(((AnimalTypes)i).ToString());
+                // A new depth between 0 and 2, and the height that matches it.
+                spawnPos.z = UnityEngine.Random.Range(0, 200) / 100f;
                 spawnPos.y = GetYFromZ(spawnPos.z);
-                // Both operands are ints, so the division truncates and z is always 0 or 1, never
-                // a fraction in between. This runs after y was taken from the saved z, so the
-                // height matches the saved depth, not this new one.
-                spawnPos.z = UnityEngine.Random.Range(0, 200) / 100;
                 // Saved life types above 1 are rebuilt as full AnimalBehaviour objects; 0 and 1
                 // come back as baby or egg objects. A value of -1 means the animal was never
                 // saved, so it is skipped.
