@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using CalneNor;
 using UnityEngine;
@@ -127,13 +126,8 @@ public class JumperTests
         Engine.Run(1);
         Assert.Equal("1 Best: 1 " + C.coinsCollected, C.losePopUp.score.text + " " + C.losePopUp.highscore.text + " " + C.losePopUp.coinsCollected.text);
         Assert.Equal(1, SavedData.GetInt("JumperHighscoreV2", 0));
-        TextWriter console = System.Console.Out;
-        StringWriter log = new StringWriter();
-        System.Console.SetOut(log);
-        TestGame.Do("click " + button);
-        TestGame.Do("run 0.5");
-        System.Console.SetOut(console);
-        Assert.Single(log.ToString().Split('\n'), l => l.Trim() == "Ad forced");
+        string log = TestGame.Logged("click " + button, "run 0.5");
+        Assert.Single(log.Split('\n'), l => l.Trim() == "Ad forced");
         Assert.Equal(2, AdServices.state);
         Assert.Equal(scene, Engine.Scene);
         Assert.Equal(scene == 2, C != null && C.gridTotalIndex == 7);

@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using System.Linq;
 using CalneNor;
 using UnityEngine;
@@ -122,12 +120,7 @@ public class MenusTests
         TestGame.Do("click RestorePurchase");
         Assert.False(World.instance.unlockAll);
         TestGame.Do("click Play");
-        TextWriter console = Console.Out;
-        StringWriter log = new StringWriter();
-        Console.SetOut(log);
-        TestGame.Do("click UnlockAll");
-        Console.SetOut(console);
-        Assert.Contains("refused", log.ToString());
+        Assert.Contains("refused", TestGame.Logged("click UnlockAll"));
         World w = World.instance;
         Assert.False(w.unlockAll);
         Assert.True(w.IAPobject.gameObject.activeSelf && !w.IapFade.raycastTarget);

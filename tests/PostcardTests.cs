@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -92,13 +91,8 @@ public class PostcardTests
     public void BackFadesOutThenShowsOneForcedAdAndReturnsToTheRoom()
     {
         TestGame.EnterGame(5);
-        TextWriter console = Console.Out;
-        StringWriter log = new StringWriter();
-        Console.SetOut(log);
-        TestGame.Do("click Back");
-        TestGame.Do("run 1");
-        Console.SetOut(console);
-        Assert.Single(log.ToString().Split('\n'), l => l.Trim() == "Ad forced");
+        string log = TestGame.Logged("click Back", "run 1");
+        Assert.Single(log.Split('\n'), l => l.Trim() == "Ad forced");
         Assert.Equal(1, Engine.Scene);
     }
 }

@@ -84,6 +84,20 @@ public static class TestGame
 
     public static string Do(string command) => Commands.Execute(command);
 
+    /// <summary>What the game writes to the console while these commands run.</summary>
+    public static string Logged(params string[] commands)
+    {
+        TextWriter console = Console.Out;
+        StringWriter log = new StringWriter();
+        Console.SetOut(log);
+        foreach (string c in commands)
+        {
+            Do(c);
+        }
+        Console.SetOut(console);
+        return log.ToString();
+    }
+
     /// <summary>A first launch in scene 1, then Play until the room is entered.</summary>
     public static World EnterRoom(bool relaunch = false)
     {
