@@ -19,18 +19,15 @@ public class BackgroundChunk : MonoBehaviour
     void Update()
     {
         JumperControllerV2 playerController = JumperControllerV2.instance;
-        JumperControllerV2 playerControllerV2 = JumperControllerV2.instance;
         // Expects the jumper controller to exist; if it does not, this throws.
-        Camera c = playerController != null ? playerController.gameCamera : playerControllerV2.gameCamera;
-
-        float cameraSize = c.orthographicSize;
+        Camera c = playerController.gameCamera;
 
         int layersLength = this.layers.Length;
 
         if (!handOverHand)
         {
-            if (chunkIndex < (playerController != null ? playerController.chunkIndex : playerControllerV2.chunkIndex) - visibilityDistance ||
-            chunkIndex > (playerController != null ? playerController.chunkIndex : playerControllerV2.chunkIndex) + visibilityDistance)
+            if (chunkIndex < playerController.chunkIndex - visibilityDistance ||
+            chunkIndex > playerController.chunkIndex + visibilityDistance)
             {
                 if (active)
                 {
@@ -61,7 +58,7 @@ public class BackgroundChunk : MonoBehaviour
         {
             // In handOverHand mode chunks switch on but never off again; they are reused by
             // jumping ahead.
-            if (!active && chunkIndex >= (playerController != null ? playerController.chunkIndex : playerControllerV2.chunkIndex) - visibilityDistance)
+            if (!active && chunkIndex >= playerController.chunkIndex - visibilityDistance)
             {
                 active = true;
 
@@ -71,7 +68,7 @@ public class BackgroundChunk : MonoBehaviour
                 }
             }
            
-            if (chunkIndex <= (playerController != null ? playerController.chunkIndex : playerControllerV2.chunkIndex) - visibilityDistance)
+            if (chunkIndex <= playerController.chunkIndex - visibilityDistance)
             {
                 // Moves a chunk that has fallen behind forward by twice the distance; with a
                 // distance of 2, chunk 3 becomes chunk 7 when the player reaches 5.
@@ -87,7 +84,7 @@ public class BackgroundChunk : MonoBehaviour
 
                 // The camera y plus the chunk offset, scaled by the layer's distance factor, gives
                 // parallax; realY shifts the whole chunk.
-                float posY = ((c.transform.position.y + ((playerController != null ? playerController.chunkIndex : playerControllerV2.chunkIndex) - chunkIndex) * (playerController != null ? playerController.repositionDistance : playerControllerV2.repositionDistance)) * this.layers[i].distance + realY);
+                float posY = ((c.transform.position.y + (playerController.chunkIndex - chunkIndex) * playerController.repositionDistance) * this.layers[i].distance + realY);
 
                 child.localPosition = new Vector3(0, posY, this.layers[i].distanceFromCam);
             }
