@@ -10,9 +10,9 @@ public class CameraMovement : MonoBehaviour
         World w = World.instance;
         Camera cam = w.gameCamera;
         // Half the visible width.
-        float depth = cam.orthographicSize * cam.aspect;
+        float halfWidth = cam.orthographicSize * cam.aspect;
         Vector3 pos = cam.transform.position;
-        pos.x = Mathf.Clamp(pos.x + dx, -w.roomWidthLeft + depth, w.roomWidthRight - depth);
+        pos.x = Mathf.Clamp(pos.x + dx, -w.roomWidthLeft + halfWidth, w.roomWidthRight - halfWidth);
         cam.transform.position = pos;
     }
 }

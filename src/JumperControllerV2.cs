@@ -356,8 +356,8 @@ public class JumperControllerV2 : MonoBehaviour
             animalY -= gridHeight;
             gridIndex -= gridHeight;
 
-            var count1 = transformsToReposition.Count;
-            for (int i = 0; i < count1; ++i)
+            var count = transformsToReposition.Count;
+            for (int i = 0; i < count; ++i)
             {
                 transformsToReposition[i].position += Vector3.down * repositionDistance;
             }

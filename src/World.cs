@@ -638,9 +638,9 @@ public class World : MonoBehaviour
                 // minus this value keeps the view inside the walls; for example, size 5 at aspect
                 // 1.6 gives 8, so in a room 8.5 units wide each side the camera x can only move
                 // between -0.5 and 0.5.
-                float depth = gameCamera.orthographicSize * gameCamera.aspect;
+                float halfWidth = gameCamera.orthographicSize * gameCamera.aspect;
                 Vector3 pos = gameCamera.transform.position;
-                pos.x = Mathf.Clamp(spawnPos.x, -roomWidthLeft + depth, roomWidthRight - depth);
+                pos.x = Mathf.Clamp(spawnPos.x, -roomWidthLeft + halfWidth, roomWidthRight - halfWidth);
                 gameCamera.transform.position = pos;
 
                 go.GetComponent<AnimalBabyBehaviour>().SetAnimalData(_animalData);
@@ -827,7 +827,7 @@ public class World : MonoBehaviour
         }
 
         _json = SavedData.GetJSON("GiftList", null);
-        float depth;
+        float halfWidth;
         Vector3 posGift;
         if (_json != null)
         {
@@ -852,9 +852,9 @@ public class World : MonoBehaviour
                 }
                 ExtendRoomWidth(pos.x);
                 pos.y = GetYFromZ(pos.z);
-                depth = gameCamera.orthographicSize * gameCamera.aspect;
+                halfWidth = gameCamera.orthographicSize * gameCamera.aspect;
                 posGift = gameCamera.transform.position;
-                posGift.x = Mathf.Clamp(pos.x, -roomWidthLeft + depth, roomWidthRight - depth);
+                posGift.x = Mathf.Clamp(pos.x, -roomWidthLeft + halfWidth, roomWidthRight - halfWidth);
                 gameCamera.transform.position = posGift;
 
                 GameObject go = Instantiate(prefabGiftCoins, pos, Quaternion.identity, gameParent);
@@ -921,10 +921,10 @@ public class World : MonoBehaviour
 
                     if (recipientAnimal == i)
                     {
-                        float depth2 = gameCamera.orthographicSize * gameCamera.aspect;
-                        Vector3 pos2 = gameCamera.transform.position;
-                        pos2.x = Mathf.Clamp(spawnPos.x, -roomWidthLeft + depth2, roomWidthRight - depth2);
-                        gameCamera.transform.position = pos2;
+                        halfWidth = gameCamera.orthographicSize * gameCamera.aspect;
+                        Vector3 pos = gameCamera.transform.position;
+                        pos.x = Mathf.Clamp(spawnPos.x, -roomWidthLeft + halfWidth, roomWidthRight - halfWidth);
+                        gameCamera.transform.position = pos;
 
                         recipientAnimal = -1;
                         _animal.mindBubble.Show(0, 10, true);
@@ -932,12 +932,12 @@ public class World : MonoBehaviour
                 }
                 else
                 {
-                    AnimalData __animalData = new AnimalData();
-                    __animalData.Init((AnimalTypes)i, (AnimalLifeTypes)lifeType);
-                    __animalData.id = SavedData.GetInt((AnimalTypes)i + "Number", 0);
+                    AnimalData _animalData = new AnimalData();
+                    _animalData.Init((AnimalTypes)i, (AnimalLifeTypes)lifeType);
+                    _animalData.id = SavedData.GetInt((AnimalTypes)i + "Number", 0);
 
                     GameObject go = Instantiate(prefabAnimalBaby, spawnPos, Quaternion.identity, gameParent);
-                    go.GetComponent<AnimalBabyBehaviour>().SetAnimalData(__animalData);
+                    go.GetComponent<AnimalBabyBehaviour>().SetAnimalData(_animalData);
                     go.AddComponent<Saveable>().key = ((AnimalTypes)i).ToString();
                 }
 
@@ -1221,9 +1221,9 @@ public class World : MonoBehaviour
         if (newPainting > -1)
         {
             //cam position to newPainting
-            float depth = gameCamera.orthographicSize * gameCamera.aspect;
+            float halfWidth = gameCamera.orthographicSize * gameCamera.aspect;
             Vector3 pos = gameCamera.transform.position;
-            pos.x = Mathf.Clamp(paintings[newPainting].position.x, -roomWidthLeft + depth, roomWidthRight - depth);
+            pos.x = Mathf.Clamp(paintings[newPainting].position.x, -roomWidthLeft + halfWidth, roomWidthRight - halfWidth);
             gameCamera.transform.position = pos;
 
             //FX - props
@@ -1251,10 +1251,10 @@ public class World : MonoBehaviour
         trophies.InitTrophies();
         if(SavedData.GetInt("scrollToTrophy", 0) == 1)
         {
-            float depth = gameCamera.orthographicSize * gameCamera.aspect;
+            float halfWidth = gameCamera.orthographicSize * gameCamera.aspect;
             Vector3 pos = gameCamera.transform.position;
             // trophieLevel is used 1-based here; a level of 0 would index -1.
-            pos.x = Mathf.Clamp(trophies.trophies[trophies.trophieLevel-1].transform.position.x, -roomWidthLeft + depth, roomWidthRight - depth);
+            pos.x = Mathf.Clamp(trophies.trophies[trophies.trophieLevel-1].transform.position.x, -roomWidthLeft + halfWidth, roomWidthRight - halfWidth);
             gameCamera.transform.position = pos;
 
             //FX - props
@@ -1499,8 +1499,8 @@ public class World : MonoBehaviour
 
     public static bool ObjIsInCameraArea(GameObject obj)
     {
-        float _camDepth = Camera.main.orthographicSize * Camera.main.aspect;
-        return obj.transform.position.x >= Camera.main.transform.position.x - _camDepth && obj.transform.position.x <= Camera.main.transform.position.x + _camDepth;
+        float _camHalfWidth = Camera.main.orthographicSize * Camera.main.aspect;
+        return obj.transform.position.x >= Camera.main.transform.position.x - _camHalfWidth && obj.transform.position.x <= Camera.main.transform.position.x + _camHalfWidth;
     }
 
 
