@@ -41,7 +41,7 @@ public class BasketballGameController : MonoBehaviour
         for (int i = 0; i < (int)AnimalTypes.None; i++)
         {
             string species = ((AnimalTypes)i).ToString();
-            if (SavedData.GetInt(species, -1) > 1)
+            if (SavedData.GetInt(species, -1) > (int)AnimalLifeTypes.Newborn)
             {
                 BasketballAnimal animal = Instantiate(animalPrefab).GetComponentInChildren<BasketballAnimal>();
                 animal.name = species;

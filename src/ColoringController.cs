@@ -270,7 +270,7 @@ public class ColoringController : MonoBehaviour {
 			if (showingAd) {
 				if (CalneNor.AdServices.state == 2 || CalneNor.AdServices.state == 0) {
 					showingAd = false;
-					SceneManager.LoadScene(1);
+					SceneManager.LoadScene((int)Scenes.Game);
 					return;
 				}
 			}
@@ -278,7 +278,7 @@ public class ColoringController : MonoBehaviour {
 			if (FadeOut() && !showingAd) {
 				showingAd = CalneNor.AdServices.ShowAd("forced", null);
 				if (!showingAd) {
-					SceneManager.LoadScene(1);
+					SceneManager.LoadScene((int)Scenes.Game);
 				}
 			}
 

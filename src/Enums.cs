@@ -20,7 +20,6 @@ public enum DialogType { Short, Long }
 public enum Direction { Left, Right }
 public enum EquipType { Auto, Force }
 public enum GamesList { Jumper, Drawing, Basketball, Postcard }
-// JumperControllerV2 stores a raw 1 for its item gift.
 public enum GiftboxType { Coins, ItemLevel, MatchingMachine, JumperReward }
 public enum HintState { Disable, Enable, Destroy }
 public enum HintType { Time, HintTap }
@@ -30,7 +29,7 @@ public enum MachineResults { Waiting, Correct, Wrong }
 public enum MindBubbleDisplayState { Hide, Show }
 public enum MindBubbleEmoji { Heart, Smile, Star, Note }
 public enum MindBubbleState { Hidden, Shown }
-// Indexes MindBubble.icons; MindBubble.SetBubbleType maps 0, 1, 3 and 4 to 6 by number.
+// Indexes MindBubble.icons; MindBubble.SetBubbleType maps Eating and GotAffection to Communicate.
 public enum MindBubbleType { Feed, AdultFeed, Hungry, GrowUp, Eating, GotAffection, Communicate }
 public enum NotificationState { Disabled, Enabled }
 public enum NotificationType { NewGame, NewItem }

@@ -413,7 +413,7 @@ public class JumperControllerV2 : MonoBehaviour
         {
             var data = JsonUtility.FromJson<GiftList>(giftList);
 
-            GiftData giftData = new GiftData(0f, 0f, 1, 0, (byte)SavedData.GetInt("ToyGiftIndex", 0));
+            GiftData giftData = new GiftData(0f, 0f, (byte)GiftboxType.ItemLevel, 0, (byte)SavedData.GetInt("ToyGiftIndex", 0));
             data.list.Add(giftData);
 
             string jsonStr2 = JsonUtility.ToJson(data);

@@ -114,7 +114,7 @@ public class MindBubble : MonoBehaviour
 		}
 			
 
-		// Index 2 and indexes above 6 leave the previous bubble type in place.
+		// Hungry and indexes past Communicate leave the previous bubble type in place.
 		SetBubbleType(_state);
 		
 		displayState = MindBubbleDisplayState.Show;
@@ -122,20 +122,21 @@ public class MindBubble : MonoBehaviour
 
 	void SetBubbleType(int _state)
 	{
-		if (_state == 0)
+		if (_state == (int)MindBubbleType.Feed)
 		{
 			
 			bubleType = MindBubbleType.Feed;
 		}
-		else if (_state == 1)
+		else if (_state == (int)MindBubbleType.AdultFeed)
 		{
 			bubleType = MindBubbleType.AdultFeed;
 		}
-		else if (_state == 3)
+		else if (_state == (int)MindBubbleType.GrowUp)
 		{
 			bubleType = MindBubbleType.GrowUp;
 		}
-		else if (_state == 6 || _state == 5 || _state == 4)
+		else if (_state == (int)MindBubbleType.Communicate || _state == (int)MindBubbleType.GotAffection
+			|| _state == (int)MindBubbleType.Eating)
 		{
 			bubleType = MindBubbleType.Communicate;
 		}

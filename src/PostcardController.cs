@@ -61,7 +61,7 @@ public class PostcardController : MonoBehaviour
         SoundController.instance.PlaySound(Sounds.ButtonClick);
         goBack = true;
 
-        // goBack starts the fade-out; Update then shows the forced ad and loads scene 1 once the ad
+        // goBack starts the fade-out; Update then shows the forced ad and loads the room once the ad
         // is finished or cannot be shown.
     }
 
@@ -201,9 +201,9 @@ public class PostcardController : MonoBehaviour
         for (int i = 0; i < lengthA; i++)
         {
             int index = i;
-            // A pet button works only when that animal's saved value is above 1; the default -1
-            // means never saved.
-            btnsPets[i].interactable = CalneNor.SavedData.GetInt(((AnimalTypes)(i + 1)).ToString(), -1) > 1;
+            // A pet button works only when that animal is saved as grown past Newborn; the default
+            // -1 means never saved.
+            btnsPets[i].interactable = CalneNor.SavedData.GetInt(((AnimalTypes)(i + 1)).ToString(), -1) > (int)AnimalLifeTypes.Newborn;
             btnsPets[i].onClick.AddListener(() => SendTo(index));
         }
     }
@@ -239,23 +239,23 @@ public class PostcardController : MonoBehaviour
         {
             if(showingAd == true)
             {
-                // Once the forced ad has ended (state 2 or 0), move to scene 1.
+                // Once the forced ad has ended (state 2 or 0), move to the room.
                 if (AdServices.state == 2 || AdServices.state == 0)
                 {
                     showingAd = false;
-                    SceneManager.LoadScene(1);
+                    SceneManager.LoadScene((int)Scenes.Game);
                     return;
                 }
             }
 
             if (FadeOut() == true && showingAd == false)
             {
-                // If no ad can be shown, load scene 1 at once.
+                // If no ad can be shown, load the room at once.
                 showingAd = AdServices.ShowAd("forced");
 
                 if(showingAd == false)
                 {
-                    SceneManager.LoadScene(1);
+                    SceneManager.LoadScene((int)Scenes.Game);
                 }
             }
         }

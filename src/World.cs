@@ -194,7 +194,7 @@ public class World : MonoBehaviour
     }
     public void PlayPostcard()
     {
-        playScene = 5;
+        playScene = (int)Scenes.Postcard;
         SavedData.SetInt(GamesList.Postcard.ToString() + "_isPlayed", 1);
         SoundController.instance.PlaySound(Sounds.ButtonClick);
         AnalyticsWrapper.TrackEventOnce("PlayedGame", "Played Game", "Postcard");
@@ -205,7 +205,7 @@ public class World : MonoBehaviour
     }
     public void PlayJumperV2()
     {
-        playScene = 2;
+        playScene = (int)Scenes.Jumper;
         SoundController.instance.PlaySound(Sounds.ButtonClick);
         SavedData.SetInt(GamesList.Jumper.ToString() + "_isPlayed", 1);
         AnalyticsWrapper.TrackEventOnce("PlayedGame", "Played Game", "Jumper");
@@ -213,7 +213,7 @@ public class World : MonoBehaviour
     }
     public void PlayDrawing()
     {
-        playScene = 3;
+        playScene = (int)Scenes.Drawing;
         SoundController.instance.PlaySound(Sounds.ButtonClick);
         SavedData.SetInt(GamesList.Drawing.ToString() + "_isPlayed", 1);
         AnalyticsWrapper.TrackEventOnce("PlayedGame", "Played Game", "Coloring");
@@ -224,7 +224,7 @@ public class World : MonoBehaviour
     }
     public void PlayBasketball()
     {
-        playScene = 4;
+        playScene = (int)Scenes.Basketball;
         SavedData.SetInt(GamesList.Basketball.ToString() + "_isPlayed", 1);
         SoundController.instance.PlaySound(Sounds.ButtonClick);
         AnalyticsWrapper.TrackEventOnce("PlayedGame", "Played Game", "Basketball");
@@ -905,10 +905,10 @@ public class World : MonoBehaviour
                 // A new depth between 0 and 2, and the height that matches it.
                 spawnPos.z = UnityEngine.Random.Range(0, 200) / 100f;
                 spawnPos.y = GetYFromZ(spawnPos.z);
-                // Saved life types above 1 are rebuilt as full AnimalBehaviour objects; 0 and 1
-                // come back as baby or egg objects. A value of -1 means the animal was never
+                // Saved life types past Newborn are rebuilt as full AnimalBehaviour objects; Egg and
+                // Newborn come back as baby or egg objects. A value of -1 means the animal was never
                 // saved, so it is skipped.
-                if (lifeType > 1)
+                if (lifeType > (int)AnimalLifeTypes.Newborn)
                 {
                     GameObject go = Instantiate(prefabAnimal, spawnPos, Quaternion.identity, gameParent);
                     go.AddComponent<Saveable>().key = ((AnimalTypes)i).ToString();
@@ -927,7 +927,7 @@ public class World : MonoBehaviour
                         gameCamera.transform.position = pos;
 
                         recipientAnimal = -1;
-                        _animal.mindBubble.Show(0, 10, true);
+                        _animal.mindBubble.Show((int)MindBubbleType.Feed, 10, true);
                     }
                 }
                 else
@@ -1199,8 +1199,8 @@ public class World : MonoBehaviour
         {
             panelAd.Show();
         }
-        // Reloads scene 1 to rebuild the menu state from scratch.
-        UnityEngine.SceneManagement.SceneManager.LoadScene(1);
+        // Reloads the room scene to rebuild the menu state from scratch.
+        UnityEngine.SceneManagement.SceneManager.LoadScene((int)Scenes.Game);
     }
 
     void GameStarted()
