@@ -158,7 +158,7 @@ public class AnimalBabyBehaviour : MonoBehaviour
         {
             // The saved value keyed by animal type stays Nested only until the line below
             // overwrites it, so this effect appears on the very first Init only.
-            GameObject eggFX = Instantiate(prefabFXEgg, transform.position, Quaternion.identity);
+            Instantiate(prefabFXEgg, transform.position, Quaternion.identity);
         }
 
         //save animal state
@@ -234,7 +234,7 @@ public class AnimalBabyBehaviour : MonoBehaviour
                 World.instance.newbornsHatched.Remove(this);
                 World.instance.ActivateMilkBottleUI();
 
-                GameObject StarExplosion = Instantiate(World.instance.prefabStarExplode, transform.position, Quaternion.identity);
+                Instantiate(World.instance.prefabStarExplode, transform.position, Quaternion.identity);
 
                 Destroy(gameObject);
                 break;
@@ -378,7 +378,7 @@ public class AnimalBabyBehaviour : MonoBehaviour
                 if (state == AnimalBabyState.CanGrow)
                 {
                     SoundController.instance.PlaySound(Sounds.EggCrack);
-                    GameObject fxEgg = Instantiate(prefabFXEgg, transform.position, Quaternion.identity);
+                    Instantiate(prefabFXEgg, transform.position, Quaternion.identity);
                     // The 0.5 s cooldown limits cracks to two per second; taps inside it still
                     // play sound and effects but do not count.
                     if (tapToHatchCooldown <= 0)

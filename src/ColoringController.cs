@@ -295,11 +295,8 @@ public class ColoringController : MonoBehaviour {
 		{
 			Vector3 pos = gameCamera.ScreenToWorldPoint(Input.mousePosition);
 			pos.z = gameCamera.transform.position.z;
-			Ray r = new Ray(pos, new Vector3(0f, 0f, 1f));
-			RaycastHit2D rh = Physics2D.GetRayIntersection(r);
-
 			// A zero-direction cast picks the collider under the pointer.
-			rh = Physics2D.Raycast(pos, Vector2.zero, 20f);
+			RaycastHit2D rh = Physics2D.Raycast(pos, Vector2.zero, 20f);
 			if (rh.collider != null)
 			{
 				ColoringPart cp = rh.collider.gameObject.GetComponent<ColoringPart>();

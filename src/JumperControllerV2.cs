@@ -690,9 +690,6 @@ public class JumperControllerV2 : MonoBehaviour
 
     void ShowGameOverUI()
     {
-        int gameScore = gridTotalIndex - 7;
-        int highscore = SavedData.GetInt("JumperHighscoreV2", 0);
-
         if (fell)
         {
             losePopUp.gameObject.SetActive(true);

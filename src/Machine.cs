@@ -160,7 +160,7 @@ public class Machine : MonoBehaviour
 	{
 		if (animal1 != null && animal2 != null)
 		{
-			matchingResult = MatchingScheme.instance.TryMatch((animal1).animalData.type, (animal2).animalData.type);
+			matchingResult = MatchingScheme.instance.TryMatch(animal1.animalData.type, animal2.animalData.type);
 			if (matchingResult != AnimalTypes.None && !World.instance.AnimalExists(matchingResult))
 			{
 				// The egg slot attachment is named after the result enum, so each species in the
@@ -277,8 +277,6 @@ public class Machine : MonoBehaviour
 		if (animal1 != null && animal2 != null)
 		{
 			animator.PlayAni(machineProcessingAni, true);
-
-			int matchingCount = SavedData.GetInt("MatchingCount", 0);
 
 			SavedData.SetInt("MatchingMachineActive", 1);
 			SavedData.SetInt("MatchingAnimal1", animal1.animalData.id);

@@ -74,8 +74,8 @@ public class MindBubble : MonoBehaviour
 	/// </summary>
 	void SetImage(Sprite _sprite)
 	{
-		float scaleH = CONST_MAX_SIZE / (float)_sprite.rect.height;
-		float scaleW = CONST_MAX_SIZE / (float)_sprite.rect.width;
+		float scaleH = CONST_MAX_SIZE / _sprite.rect.height;
+		float scaleW = CONST_MAX_SIZE / _sprite.rect.width;
 
 		float scaleFactor = scaleH;
 

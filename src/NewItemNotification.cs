@@ -44,8 +44,8 @@ public class NewItemNotification : MonoBehaviour
 	{
 		// Fits the sprite inside a 100-unit box. Example: a 50x200 sprite gets factor 0.5, giving
 		// a size of 25x100.
-		float scaleH = (float)CONST_MAX_SIZE / (float)sprite.rect.height;
-		float scaleW = (float)CONST_MAX_SIZE / (float)sprite.rect.width;
+		float scaleH = CONST_MAX_SIZE / sprite.rect.height;
+		float scaleW = CONST_MAX_SIZE / sprite.rect.width;
 
 		float scaleFactor = scaleH;
 

@@ -135,7 +135,7 @@ public class SpineAnimationsController{
 	}
 
 	public List<SpineAni> AddRef(List<AnimationReferenceAsset> refAnis,int _trackInd){
-		List<SpineAni> anis = new List<SpineAni> ();;
+		List<SpineAni> anis = new List<SpineAni> ();
 		foreach (AnimationReferenceAsset refAni in refAnis) {
 			anis.Add(new SpineAni(refAni,_trackInd));
 		}

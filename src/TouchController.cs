@@ -110,8 +110,7 @@ public class TouchController : MonoBehaviour
                 break;
             case TouchableTypes.Machine:
                 // Machine.OnTouch does nothing by design; the machine's button starts the pairing.
-                Machine m = Touchable.Owner<Machine>(go);
-                m.OnTouch(touch);
+                Touchable.Owner<Machine>(go).OnTouch(touch);
                 break;
             case TouchableTypes.Gift:
                 Touchable.Owner<Giftbox>(go).Touched();

@@ -175,7 +175,7 @@ public class ToyTreadmill : ToyBase
             }
 
             // Pitch rises 0.1 per click, e.g. 3 clicks play at 1.3.
-            float speedPitch = (float)(clickCounter / 10f);
+            float speedPitch = clickCounter / 10f;
             SoundController.instance.PlaySoundCustomPitch(Sounds.TreadmillTurnOn, 1 + speedPitch);
             IncreaseSpeed();
 		}

@@ -1518,14 +1518,7 @@ public class World : MonoBehaviour
 
     public static Vector2 newDestinationWithClearPath(AnimalBehaviour animal)
     {
-        Vector3 pos = animal.transform.position;
-
-        pos.y += 0.6f;
-
-        Vector2 _destination = newDestinationForAnimal(animal);
-        Vector3 dest = new Vector3(_destination.x, 0.6f, _destination.y);
-
-        return _destination;
+        return newDestinationForAnimal(animal);
     }
 
     /// <summary>

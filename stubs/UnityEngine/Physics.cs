@@ -41,17 +41,6 @@ namespace UnityEngine
         public static implicit operator LayerMask(int value) => new LayerMask { value = value };
     }
 
-    public struct Ray
-    {
-        public Vector3 origin, direction;
-
-        public Ray(Vector3 origin, Vector3 direction)
-        {
-            this.origin = origin;
-            this.direction = direction;
-        }
-    }
-
     public struct RaycastHit
     {
         public Vector3 point;
@@ -217,29 +206,6 @@ namespace UnityEngine
         // Only the collider under the origin is found (callers cast with a zero direction).
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) =>
             new RaycastHit2D { collider = OverlapPoint(origin) };
-
-        // The ray meets each collider in the plane z = the collider's z; the nearest hit wins.
-        public static RaycastHit2D GetRayIntersection(Ray ray)
-        {
-            RaycastHit2D hit = default;
-            float best = float.MaxValue;
-            foreach (Component c in Engine.Live())
-                if (c is Collider2D col && Usable(col, -1))
-                {
-                    float z = c.transform.position.z, t = 0f;
-                    if (ray.direction.z != 0f)
-                        t = (z - ray.origin.z) / ray.direction.z;
-                    if (t < 0f || t >= best)
-                        continue;
-                    Vector3 p = ray.origin + ray.direction * t;
-                    if (col.Shape(out Vector2 centre, out Vector2 half, out float r) && Touches(centre, half, r, p, Vector2.zero, -1f))
-                    {
-                        best = t;
-                        hit.collider = col;
-                    }
-                }
-            return hit;
-        }
 
         static bool Usable(Collider2D c, int layerMask) =>
             c.enabled && c.go.activeInHierarchy && (layerMask & (1 << c.go.layer)) != 0;
