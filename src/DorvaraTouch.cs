@@ -14,7 +14,7 @@ public class DorvaraTouch {
 	public TouchGesture gesture;
 	public float startTime;
 
-	//将此点标记为已检查滑动。
+	// Marks this touch as checked for a swipe.
 	bool swipeTested = false;
 
 	public float swipeDistanceThreshold = 0.2f;
@@ -45,12 +45,12 @@ public class DorvaraTouch {
 		pos = camSpace.ScreenToWorldPoint (touch.position);
 		screenPos = touch.position;
 
-		//如果没有开始，我们在这里
+		// Not started yet: nothing to check.
 		if (startPos == Vector3.zero) {return;}
 
-		//执行滑动检查
+		// The swipe check.
 		if (!swipeTested && Time.time > startTime + 0.1f){
-			swipeTested = true; //0.1秒后标记为已检查，以防检查缓慢
+			swipeTested = true; // Tested once, 0.1 s after the start; a later move is no swipe
 			// Distance is in world units, so the threshold depends on camera zoom.
 			if (Vector2.Distance (startPos, pos) >= swipeDistanceThreshold) {
 				this.gesture = TouchGesture.Swipe;

@@ -11,7 +11,7 @@ public class TouchController : MonoBehaviour
     Vector2 lastScreen;
     ItemBehaviour item;
     AnimalBehaviour animal;
-    Transform slide;
+    Transform decorateObject;
     Vector3 offset;
 
     void Update()
@@ -88,10 +88,10 @@ public class TouchController : MonoBehaviour
                 w.isDraggingAnimal = true;
                 break;
             case TouchableTypes.DecorateObject:
-                slide = t.decorateObject.transform;
-                offset = slide.position - touch.pos;
+                decorateObject = t.decorateObject.transform;
+                offset = decorateObject.position - touch.pos;
                 // Up the screen is back into the room.
-                offset.z = slide.position.z - touch.pos.y;
+                offset.z = decorateObject.position.z - touch.pos.y;
                 break;
             case TouchableTypes.Baby:
                 Touchable.Owner<AnimalBabyBehaviour>(go).OnTouch(touch);
@@ -140,15 +140,15 @@ public class TouchController : MonoBehaviour
             pos.z = animal.transform.position.z;
             animal.transform.position = pos;
         }
-        else if (slide != null)
+        else if (decorateObject != null)
         {
             // x along the room, depth z with the finger's height; the floor gives y.
             World w = World.instance;
-            Vector3 pos = slide.position;
+            Vector3 pos = decorateObject.position;
             pos.x = Mathf.Clamp(touch.pos.x + offset.x, -w.roomWidthLeft + 1, w.roomWidthRight - 1);
             pos.z = Mathf.Clamp(touch.pos.y + offset.z, -1, 3);
             pos.y = w.GetYFromZ(pos.z);
-            slide.position = pos;
+            decorateObject.position = pos;
         }
         else
         {
@@ -174,6 +174,6 @@ public class TouchController : MonoBehaviour
         touch = null;
         item = null;
         animal = null;
-        slide = null;
+        decorateObject = null;
     }
 }

@@ -23,7 +23,7 @@ public class MenusTests
     public void GamesListUnlocksBySpeciesNotifiesAndPlaysTheGame()
     {
         World w = Room(("GamesUnlocked", 1));
-        // An adult dog (issue 5 makes real ones) beside the starter egg.
+        // An adult dog beside the starter egg.
         GameObject pet = new GameObject("Pet");
         pet.SetActive(false);
         AnimalBehaviour dog = pet.AddComponent<AnimalBehaviour>();
