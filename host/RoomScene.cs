@@ -8,8 +8,8 @@ using UnityEngine.UI;
 using B = Build;
 
 /// <summary>
-/// Scene 1: the menu and the room. The later room parts add their objects and prefabs through the
-/// hooks at the end of Build, reaching the scene through the static fields.
+/// Scene 1: the menu and the room. The other room parts (RoomScene.*.cs) add their objects and
+/// prefabs through the hooks at the end of Build, reaching the scene through the static fields.
 /// </summary>
 public static partial class RoomScene
 {
@@ -71,7 +71,7 @@ public static partial class RoomScene
 
         BuildUI(w);
 
-        // Inspector arrays in enum order; the later room parts fill their entries.
+        // Inspector arrays in enum order; the other room parts fill their entries.
         w.prefabsPopup = new GameObject[Count<Popups>()];
         w.prefabsToys = new GameObject[Count<ToyType>()];
         w.prefabsBeds = new GameObject[12];
